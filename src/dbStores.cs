@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using ETS_Interface;
+using MySql.Data.MySqlClient;
+using System;
+using ErrorLogging;
+using SyleLin.Extensions;
+using System.Linq;
+
+namespace SyleLin
+{
+    /// <summary>
+    /// Reads shops with their domain, languages and employees, and adds a synthetic "All Shops"
+    /// entry.
+    /// </summary>
+    public class dbStores : DbReader
+    {
+        public static IStore store;
+        public List<IStore> GetStores()
+        {
+            try
+            {
+            // The inner join to employees drops any shop that has no employee assigned. Languages
+            // come back as "id-name" pairs joined by commas.
+            const string query =
+                @"SELECT S.* ,SU.*,group_concat(distinct concat(L.id_lang,'-',L.name)) as 'Langauages',group_concat(distinct e.id_employee) as 'id_employees'
+FROM ps_shop S
+Left join ps_shop_url SU on(S.id_shop=SU.id_shop)
+left join ps_lang_shop LS on(S.id_shop = LS.id_shop)
+left join ps_lang L on(LS.id_lang=L.id_lang)
+inner join ps_employee_shop e on(e.id_shop=S.id_shop)
+group by S.id_shop 
+;";
+            List<IStore> stores = new List<IStore>();
+            IStore p = store.CreateNew();
+            DBConnect db = new DBConnect();
+            using (db.connection)
+            {
+                using (MySqlCommand cmd = new MySqlCommand(query, db.connection))
+                {
+                    if (db.OpenConnection() == true)
+                    {
+                        using (MySqlDataReader dataReader = cmd.ExecuteReader())
+                        {
+
+                            while (dataReader.Read())
+                            {
+                                p = store.CreateNew();
+                                p.Id = ParseReader<long>(dataReader["id_shop"].ToString());
+                                p.Name = dataReader["name"].ToString();
+                                p.Url = dataReader["domain"].ToString();
+                                // Builds id to name, e.g. "1-English,2-Dansk" gives
+                                // {1:"English",2:"Dansk"}. A shop without languages yields an
+                                // empty string, where int.Parse throws and the whole call returns
+                                // null.
+                                p.Languages = dataReader["Langauages"].ToString().Split(char.Parse(",")).ToList().ToDictionary(s => int.Parse(s.Split(char.Parse("-")).First()), s => s.Split(char.Parse("-")).Last());
+                                p.IdEmployee =
+                                    dataReader["id_employees"].ToString().Split(char.Parse(","))
+                                        .Select(x => long.Parse(x)).ToList();
+                                stores.Add(p);
+                            }
+                        }
+                    }
+                }
+                }
+            // Entry with id 0 is placed first; other loaders treat id 0 as every shop.
+            p = store.CreateNew();
+            p.Id = 0;
+            p.Name = "All Shops";
+            p.Url = "";
+            p.Languages = new Dictionary<int, string>();
+            // Merges all shops' languages, keeping the first name seen for each id.
+            foreach (var ii in stores)
+                foreach (var iin in ii.Languages)
+                    if (!p.Languages.ContainsKey(iin.Key))
+                        p.Languages.Add(iin.Key, iin.Value);
+            stores.Insert(0, p);
+            return stores;
+        }
+            catch (Exception e)
+            {
+                DLog.Logger.ICreateLog(DLogEventLevel.Error, "dbStores: error in GetStores()", null, null, e);
+                // Callers get null, not an empty list, on any failure.
+                return null;
+            }
+}
+    }
+}
