@@ -1,7 +1,5 @@
 using ETS_Interface;
-using ETS_Interface.DTO;
-using ETS_Interface.Handlers;
-using ETS_Interface.Interfaces;
+using PRIVALIN_Interface;
 using MySql.Data;
 using MySql.Data.MySqlClient;
 using MySqlX.XDevAPI;
@@ -11,13 +9,8 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
-using static ETS_Interface.Categories;
-using ETS_Interface.ItemClasses.EntityLinkage;
-using ETS_Interface.ItemClasses;
 using SyleLin.Extensions;
 using BCrypt.Net;
-using SyleLin.Model;
-using static SyleLin.Model.DBMapper;
 using ErrorLogging;
 
 namespace SyleLin

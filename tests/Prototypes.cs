@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using ETS_Interface;
+using PRIVALIN_Interface;
+
+namespace SyleLin.Tests
+{
+    // The calling program's own classes, handed in as the db* classes' prototypes.
+    public class Store : IStore
+    {
+        public long Id { get; set; }
+        public string Name { get; set; }
+        public string Url { get; set; }
+        public Dictionary<int, string> Languages { get; set; }
+        public List<long> IdEmployee { get; set; }
+        public IStore CreateNew() => new Store();
+    }
+
+    public class Address : IAddress
+    {
+        public string Address1 { get; set; }
+        public string Alias { get; set; }
+        public string City { get; set; }
+        public string Company { get; set; }
+        public string Phone { get; set; }
+        public string ZipCode { get; set; }
+        public string Country { get; set; }
+        public string CountryCode { get; set; }
+    }
+
+    public class Order : IOrder
+    {
+        public long id { get; set; }
+        public string Reference { get; set; }
+        public long CustomerId { get; set; }
+        public IAddress DeliveryAddress { get; } = new Address();
+        public IAddress InvoiceAddress { get; } = new Address();
+        public string Country { get; set; }
+        public string CountryIsoCode { get; set; }
+        public string Note { get; set; }
+        public string Customer_Email { get; set; }
+        public string Customer { get; set; }
+        public string orderStatus { get; set; }
+        public long orderStatusID { get; set; }
+        public long shippingID { get; set; }
+        public long shippingReferenceID { get; set; }
+        public decimal OrderWeight { get; set; }
+        public string TrackingNo { get; set; }
+        public decimal TotalPaid { get; set; }
+        public decimal TotalPaid_NoTax { get; set; }
+        public decimal TotalCost { get; set; }
+        public decimal TotalDiscount { get; set; }
+        public decimal TotalDiscountPercent { get; set; }
+        public decimal TotalShipping { get; set; }
+        public DateTime Invoice_Date { get; set; }
+        public DateTime DeliveryDate { get; set; }
+        public string ServicePoint { get; set; }
+        public IOrder CreateNew() => new Order();
+    }
+
+    public class OrderItem : IOrderItem
+    {
+        public long id { get; set; }
+        public long OrderID { get; set; }
+        public string OrdersId { get; set; }
+        public long ProductID { get; set; }
+        public long CombinationID { get; set; }
+        public string Description { get; set; }
+        public string EanCode { get; set; }
+        public string AdditionalEAN { get; set; }
+        public string Reference { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal TotalPaid { get; set; }
+        public decimal TotalPaid_NoTAX { get; set; }
+        public decimal UnitPrice { get; set; }
+        public decimal LineDiscount { get; set; }
+        public decimal LineCost { get; set; }
+        public string SerializedObject { get; set; }
+        public long ContactID { get; set; }
+        public string ContactName { get; set; }
+        public string ContactEmail { get; set; }
+        public DateTime OrderDate { get; set; }
+        public IOrderItem CreateNew() => new OrderItem();
+    }
+}
