@@ -82,4 +82,20 @@ namespace SyleLin.Tests
         public DateTime OrderDate { get; set; }
         public IOrderItem CreateNew() => new OrderItem();
     }
+
+    public class Category : ICategory
+    {
+        public long Id { get; set; }
+        public long parentID { get; set; }
+        public int Position { get; set; }
+        public bool Active { get; set; }
+        public string Name { get; set; }
+        public string MetaTitle { get; set; }
+        public string MetaDescription { get; set; }
+        public string PageURL { get; set; }
+        public string ShortDescription { get; set; }
+        public string Description { get; set; }
+        public bool Update { get; set; }
+        public ICategory CreateNew() => new Category();
+    }
 }

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using ErrorLogging;
+using MySql.Data.MySqlClient;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +16,20 @@ namespace SyleLin.Tests
     {
         public const string Server = "127.0.0.1;Port=3307";
 
+        /// <summary>
+        /// The first column of the first row of a query, as text.
+        /// </summary>
+        public static string Scalar(string sql)
+        {
+            DBConnect db = new DBConnect();
+            using (db.connection)
+            using (MySqlCommand cmd = new MySqlCommand(sql, db.connection))
+            {
+                db.OpenConnection();
+                return cmd.ExecuteScalar()?.ToString();
+            }
+        }
+
         [ModuleInitializer]
         public static void Init()
         {
@@ -25,6 +40,8 @@ namespace SyleLin.Tests
             DLog.Logger = new DLogger(Path.Combine(Path.GetTempPath(), "privalin-tests.log"));
             dbStores.store = new Store();
             dbEmployee.employee = new EmployeeDao();
+            dbProduct.product = new ProductDTO();
+            dbCategory.category = new Category();
         }
     }
 }

@@ -1,6 +1,6 @@
 -- The tests' own data, loaded after src/schema.sql. Employee admin@shop.test logs in with "secret".
 INSERT INTO ps_shop (id_shop, name) VALUES (1, 'Main Shop'), (2, 'Outlet');
-INSERT INTO ps_shop_url (id_shop, domain) VALUES (1, 'shop.test'), (2, 'outlet.test');
+INSERT INTO ps_shop_url (id_shop, domain, domain_ssl) VALUES (1, 'shop.test', 'secure.shop.test'), (2, 'outlet.test', 'secure.outlet.test');
 INSERT INTO ps_lang (id_lang, name) VALUES (1, 'English'), (2, 'Dansk');
 INSERT INTO ps_lang_shop (id_lang, id_shop) VALUES (1, 1), (2, 1), (1, 2);
 INSERT INTO ps_employee (id_employee, id_profile, lastname, firstname, email, passwd, active) VALUES
@@ -12,3 +12,49 @@ INSERT INTO ps_authorization_role (id_authorization_role, slug) VALUES
  (1, 'ROLE_MOD_TAB_ADMINORDERS_READ'), (2, 'ROLE_MOD_TAB_ADMINPRODUCTS_UPDATE'), (3, 'ROLE_MOD_MODULE_STATS_READ');
 INSERT INTO ps_access (id_profile, id_authorization_role) VALUES (1, 1), (1, 2), (1, 3);
 INSERT INTO ps_tab (id_tab, class_name) VALUES (1, 'AdminOrders'), (2, 'AdminProducts'), (3, 'AdminCustomers');
+
+-- Products: 1 Mug (shops 1 and 2), 2 Shirt with variants 10 Red and 11 Blue, 3 Poster and 4 Cap with
+-- variant 12 Green (both changed by the update tests).
+INSERT INTO ps_manufacturer (id_manufacturer, name) VALUES (1, 'Acme');
+INSERT INTO ps_product (id_product, id_manufacturer, id_category_default, on_volume_discount, ean13, reference, weight, RedLineQuantity, SerializedObject, OutOfSupplierStock, AdditionalEAN) VALUES
+ (1, 1, 4, 1, '5700000000011', 'MUG-1', 0.4, 3, '{"Stock_location":"A1","Stock_location_Alternative":"B1","On_the_Way":2,"Comment":"fragile","SupplierLink":"https://efuma.test/mug","Links":{"1":"https://efuma.test/mug","3":"https://other.test/mug"}}', 0, '5700000000099'),
+ (2, 1, 3, 0, '5700000000028', 'SHIRT', 0.2, 1, '', 0, NULL),
+ (3, 1, 5, 0, '5700000000035', 'POSTER', 0.1, 2, '', 0, NULL),
+ (4, 1, 3, 0, '5700000000042', 'CAP', 0.1, 0, '', 0, NULL);
+INSERT INTO ps_product_shop (id_product, id_shop, id_category_default, price, wholesale_price, active) VALUES
+ (1, 1, 4, 50, 20, 1), (1, 2, 4, 45, 20, 1), (2, 1, 3, 100, 40, 1), (3, 1, 5, 30, 10, 1), (4, 1, 3, 25, 8, 1);
+INSERT INTO ps_product_lang (id_product, id_shop, id_lang, name, description, description_short, link_rewrite, meta_title, meta_description) VALUES
+ (1, 1, 1, 'Mug', 'A big mug', 'Mug', 'mug', 'Mug title', 'Mug meta'),
+ (1, 1, 2, 'Krus', 'Et stort krus', 'Krus', 'krus', 'Krus', 'Krus'),
+ (1, 2, 1, 'Mug', 'A big mug', 'Mug', 'mug', 'Mug title', 'Mug meta'),
+ (2, 1, 1, 'Shirt', 'A shirt', 'Shirt', 'shirt', 'Shirt', 'Shirt'),
+ (3, 1, 1, 'Poster', 'A poster', 'Poster', 'poster', 'Poster', 'Poster'),
+ (4, 1, 1, 'Cap', 'A cap', 'Cap', 'cap', 'Cap', 'Cap');
+INSERT INTO ps_product_attribute (id_product_attribute, id_product, reference, ean13, RedLineQuantity, SerializedObject, OutOfSupplierStock, AdditionalEAN) VALUES
+ (10, 2, 'SHIRT-RED', '5700000000103', 4, '{"Stock_location":"C3","SupplierLink":"https://maker.test/red","Links":null}', 1, '2200000000103'),
+ (11, 2, 'SHIRT-BLUE', '5700000000110', 0, NULL, 0, NULL),
+ (12, 4, 'CAP-GREEN', '5700000000127', 0, '', 0, NULL);
+INSERT INTO ps_product_attribute_shop (id_product, id_product_attribute, id_shop) VALUES (2, 10, 1), (2, 11, 1), (4, 12, 1);
+INSERT INTO ps_product_attribute_combination (id_attribute, id_product_attribute) VALUES (1, 10), (2, 11), (3, 12);
+INSERT INTO ps_attribute_lang (id_attribute, id_lang, name) VALUES (1, 1, 'Red'), (2, 1, 'Blue'), (3, 1, 'Green'), (1, 2, 'Rød');
+INSERT INTO ps_image (id_image, id_product, position, cover) VALUES (1, 1, 1, 1), (2, 1, 2, NULL), (3, 2, 2, NULL), (4, 2, 1, 1);
+INSERT INTO ps_image_shop (id_product, id_image, id_shop) VALUES (1, 1, 1), (1, 2, 1), (1, 1, 2), (1, 2, 2), (2, 3, 1), (2, 4, 1);
+INSERT INTO ps_image_lang (id_image, id_lang) VALUES (1, 1), (2, 1), (3, 1), (4, 1);
+INSERT INTO ps_image_type (id_image_type, name) VALUES (4, 'home_default');
+INSERT INTO ps_product_attribute_image (id_product_attribute, id_image) VALUES (10, 3), (11, 4);
+INSERT INTO ps_stock_available (id_stock_available, id_product, id_product_attribute, id_shop, quantity, physical_quantity, reserved_quantity) VALUES
+ (1, 1, 0, 0, 10, 12, 2), (2, 2, 0, 0, 9, 9, 0), (3, 2, 10, 0, 6, 7, 1), (4, 2, 11, 0, 3, 3, 0),
+ (5, 3, 0, 0, 1, 1, 0), (6, 4, 12, 0, 2, 3, 1);
+
+-- Categories: 1 Root, 2 Home, 3 Shirts, 4 Mugs, 5 Posters (changed by the update test).
+INSERT INTO ps_category (id_category, id_parent, active, position) VALUES (1, 0, 1, 0), (2, 1, 1, 0), (3, 2, 1, 0), (4, 2, 1, 1), (5, 2, 0, 2);
+INSERT INTO ps_category_lang (id_category, id_shop, id_lang, name, description, short_description, link_rewrite, meta_title, meta_description) VALUES
+ (1, 1, 1, 'Root', '', '', 'root', '', ''), (2, 1, 1, 'Home', '', '', 'home', '', ''),
+ (3, 1, 1, 'Shirts', 'All shirts', 'Shirts', 'shirts', 'Shirts', 'Shirt meta'), (3, 2, 1, 'Shirts', 'All shirts', 'Shirts', 'shirts', 'Shirts', 'Shirt meta'),
+ (4, 1, 1, 'Mugs', 'All mugs', 'Mugs', 'mugs', 'Mugs', 'Mug meta'), (4, 2, 1, 'Mugs', 'All mugs', 'Mugs', 'mugs', 'Mugs', 'Mug meta'),
+ (5, 1, 1, 'Posters', 'All posters', 'Posters', 'posters', 'Posters', 'Poster meta');
+INSERT INTO ps_category_product (id_category, id_product, position) VALUES (2, 1, 0), (4, 1, 0), (2, 2, 0), (3, 2, 0), (2, 3, 0), (5, 3, 0), (3, 4, 0);
+
+-- Purchase orders: 1 waiting (5 mugs, 4 red shirts), 2 received (not counted as on order).
+INSERT INTO DCMS_purchase_order (id, status) VALUES (1, 0), (2, 1);
+INSERT INTO DCMS_purchase_order_details (POID, product_id, product_attribute_id, quantity) VALUES (1, 1, 0, 5), (1, 2, 10, 4), (2, 1, 0, 100);
