@@ -198,3 +198,141 @@ CREATE TABLE DCMS_purchase_order_details (
   product_attribute_id INT,
   quantity INT
 );
+
+-- Customers, web orders and their lines (dbOrder, dbOrderItem, dbContact)
+CREATE TABLE ps_gender_lang (
+  id_gender INT UNSIGNED NOT NULL,
+  id_lang INT UNSIGNED NOT NULL,
+  name VARCHAR(20) NOT NULL,
+  PRIMARY KEY (id_gender, id_lang)
+);
+CREATE TABLE ps_customer (
+  id_customer INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_shop INT UNSIGNED NOT NULL DEFAULT 1,
+  id_gender INT UNSIGNED NOT NULL DEFAULT 0,
+  firstname VARCHAR(255) NOT NULL,
+  lastname VARCHAR(255) NOT NULL,
+  email VARCHAR(255) NOT NULL,
+  newsletter TINYINT(1) UNSIGNED NOT NULL DEFAULT 0,
+  active TINYINT(1) UNSIGNED NOT NULL DEFAULT 0,
+  deleted TINYINT(1) NOT NULL DEFAULT 0,
+  date_add DATETIME NOT NULL
+);
+CREATE TABLE ps_country (
+  id_country INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  iso_code VARCHAR(3) NOT NULL
+);
+CREATE TABLE ps_country_lang (
+  id_country INT UNSIGNED NOT NULL,
+  id_lang INT UNSIGNED NOT NULL,
+  name VARCHAR(64) NOT NULL,
+  PRIMARY KEY (id_country, id_lang)
+);
+CREATE TABLE ps_address (
+  id_address INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_country INT UNSIGNED NOT NULL,
+  alias VARCHAR(32) NOT NULL,
+  company VARCHAR(255),
+  address1 VARCHAR(128) NOT NULL,
+  postcode VARCHAR(12),
+  city VARCHAR(64) NOT NULL,
+  phone VARCHAR(32)
+);
+CREATE TABLE ps_carrier (
+  id_carrier INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_reference INT UNSIGNED NOT NULL
+);
+CREATE TABLE ps_order_state_lang (
+  id_order_state INT UNSIGNED NOT NULL,
+  id_lang INT UNSIGNED NOT NULL,
+  name VARCHAR(64) NOT NULL,
+  PRIMARY KEY (id_order_state, id_lang)
+);
+CREATE TABLE ps_orders (
+  id_order INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  reference VARCHAR(9),
+  id_carrier INT UNSIGNED NOT NULL DEFAULT 0,
+  id_customer INT UNSIGNED NOT NULL,
+  id_address_delivery INT UNSIGNED NOT NULL,
+  id_address_invoice INT UNSIGNED NOT NULL,
+  current_state INT UNSIGNED NOT NULL,
+  total_discounts DECIMAL(20,6) NOT NULL DEFAULT 0,
+  total_paid DECIMAL(20,6) NOT NULL DEFAULT 0,
+  total_paid_tax_excl DECIMAL(20,6) NOT NULL DEFAULT 0,
+  total_products_wt DECIMAL(20,6) NOT NULL DEFAULT 0,
+  total_shipping DECIMAL(20,6) NOT NULL DEFAULT 0,
+  invoice_date DATETIME,
+  delivery_date DATETIME,
+  note TEXT,
+  data TEXT,
+  smo_service_point TEXT
+);
+CREATE TABLE ps_order_carrier (
+  id_order_carrier INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_order INT UNSIGNED NOT NULL,
+  weight DECIMAL(20,6),
+  tracking_number VARCHAR(64)
+);
+CREATE TABLE ps_order_history (
+  id_order_history INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_employee INT UNSIGNED NOT NULL,
+  id_order INT UNSIGNED NOT NULL,
+  id_order_state INT UNSIGNED NOT NULL,
+  date_add DATETIME NOT NULL
+);
+CREATE TABLE ps_order_detail (
+  id_order_detail INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_order INT UNSIGNED NOT NULL,
+  product_id INT UNSIGNED NOT NULL,
+  product_attribute_id INT UNSIGNED,
+  product_name VARCHAR(255) NOT NULL,
+  product_quantity INT UNSIGNED NOT NULL DEFAULT 0,
+  product_quantity_discount DECIMAL(20,6) NOT NULL DEFAULT 0,
+  product_ean13 VARCHAR(13),
+  product_reference VARCHAR(64),
+  discount_quantity_applied TINYINT(1) NOT NULL DEFAULT 0,
+  total_price_tax_incl DECIMAL(20,6) NOT NULL DEFAULT 0,
+  total_price_tax_excl DECIMAL(20,6) NOT NULL DEFAULT 0,
+  unit_price_tax_incl DECIMAL(20,6) NOT NULL DEFAULT 0,
+  unit_price_tax_excl DECIMAL(20,6) NOT NULL DEFAULT 0,
+  purchase_supplier_price DECIMAL(20,6) NOT NULL DEFAULT 0
+);
+CREATE TABLE ps_customer_thread (
+  id_customer_thread INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_lang INT UNSIGNED NOT NULL,
+  id_order INT UNSIGNED
+);
+CREATE TABLE ps_customer_message (
+  id_customer_message INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_customer_thread INT,
+  message MEDIUMTEXT NOT NULL,
+  private TINYINT NOT NULL DEFAULT 0
+);
+
+-- One row an order with its customer, both addresses, state, carrier and service point.
+CREATE VIEW WebOrders AS
+SELECT O.id_order, O.reference, O.id_customer,
+  DA.address1 AS delivery_address, DA.alias AS delivery_address_alias, DA.city AS delivery_address_city,
+  DA.company AS delivery_address_company, DA.phone AS delivery_address_phone, DA.postcode AS delivery_address_postcode,
+  DCL.name AS delivery_address_country, DC.iso_code AS delivery_address_country_iso_code,
+  IA.address1 AS invoice_address, IA.alias AS invoice_address_alias, IA.city AS invoice_address_city,
+  IA.company AS invoice_address_company, IA.phone AS invoice_address_phone, IA.postcode AS invoice_address_postcode,
+  ICL.name AS invoice_address_country, IC.iso_code AS invoice_address_country_iso_code,
+  O.note, C.email AS customeremail, CONCAT(C.firstname, ' ', C.lastname) AS customername,
+  OSL.name AS orderstate, O.current_state AS orderstateid, O.id_carrier AS shippingmethodid,
+  CA.id_reference AS carrier_ref_id, OC.weight, OC.tracking_number,
+  O.total_paid AS total, O.total_paid_tax_excl AS subtotal,
+  (SELECT SUM(OD.purchase_supplier_price * OD.product_quantity) FROM ps_order_detail OD WHERE OD.id_order = O.id_order) AS TotalCost,
+  O.total_discounts, ROUND(O.total_discounts * 100 / NULLIF(O.total_products_wt, 0), 2) AS discountpercent,
+  O.total_shipping, O.invoice_date, O.delivery_date, O.data, O.smo_service_point
+FROM ps_orders O
+LEFT JOIN ps_customer C ON C.id_customer = O.id_customer
+LEFT JOIN ps_address DA ON DA.id_address = O.id_address_delivery
+LEFT JOIN ps_country DC ON DC.id_country = DA.id_country
+LEFT JOIN ps_country_lang DCL ON DCL.id_country = DA.id_country AND DCL.id_lang = 1
+LEFT JOIN ps_address IA ON IA.id_address = O.id_address_invoice
+LEFT JOIN ps_country IC ON IC.id_country = IA.id_country
+LEFT JOIN ps_country_lang ICL ON ICL.id_country = IA.id_country AND ICL.id_lang = 1
+LEFT JOIN ps_order_state_lang OSL ON OSL.id_order_state = O.current_state AND OSL.id_lang = 1
+LEFT JOIN ps_carrier CA ON CA.id_carrier = O.id_carrier
+LEFT JOIN ps_order_carrier OC ON OC.id_order = O.id_order;

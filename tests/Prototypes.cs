@@ -98,4 +98,17 @@ namespace SyleLin.Tests
         public bool Update { get; set; }
         public ICategory CreateNew() => new Category();
     }
+
+    public class Contact : IContact
+    {
+        public int ID { get; set; }
+        public string SocialTitle { get; set; }
+        public string Name { get; set; }
+        public string LastName { get; set; }
+        public string Email { get; set; }
+        public bool Active { get; set; }
+        public bool NewsletterSubscribed { get; set; }
+        public DateTime DateAdded { get; set; }
+        public IContact CreateNew() => new Contact();
+    }
 }

@@ -42,6 +42,9 @@ namespace SyleLin.Tests
             dbEmployee.employee = new EmployeeDao();
             dbProduct.product = new ProductDTO();
             dbCategory.category = new Category();
+            dbOrder.order = new Order();
+            dbOrderItem.orderDetail = new OrderItem();
+            dbContact.contact = new Contact();
         }
     }
 }

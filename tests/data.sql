@@ -58,3 +58,33 @@ INSERT INTO ps_category_product (id_category, id_product, position) VALUES (2, 1
 -- Purchase orders: 1 waiting (5 mugs, 4 red shirts), 2 received (not counted as on order).
 INSERT INTO DCMS_purchase_order (id, status) VALUES (1, 0), (2, 1);
 INSERT INTO DCMS_purchase_order_details (POID, product_id, product_attribute_id, quantity) VALUES (1, 1, 0, 5), (1, 2, 10, 4), (2, 1, 0, 100);
+
+-- Customers, addresses and orders: 1, 4 and 6 are Carl's; 2 and 3 Dora's; 5 is changed by the status test.
+INSERT INTO ps_gender_lang (id_gender, id_lang, name) VALUES (1, 1, 'Mr'), (2, 1, 'Mrs');
+INSERT INTO ps_customer (id_customer, id_shop, id_gender, firstname, lastname, email, newsletter, active, deleted, date_add) VALUES
+ (1, 1, 1, 'Carl', 'Customer', 'carl@mail.test', 1, 1, 0, '2026-03-10 09:00:00'),
+ (2, 1, 2, 'Dora', 'Doe', 'dora@mail.test', 1, 1, 0, '2026-05-01 09:00:00'),
+ (3, 1, 2, 'Eve', 'Quiet', 'eve@mail.test', 0, 1, 0, '2026-03-11 09:00:00'),
+ (4, 1, 1, 'Finn', 'Gone', 'finn@mail.test', 1, 1, 1, '2026-03-12 09:00:00');
+INSERT INTO ps_country (id_country, iso_code) VALUES (1, 'DK'), (2, 'SE');
+INSERT INTO ps_country_lang (id_country, id_lang, name) VALUES (1, 1, 'Denmark'), (2, 1, 'Sweden');
+INSERT INTO ps_address (id_address, id_country, alias, company, address1, postcode, city, phone) VALUES
+ (1, 1, 'Home', '', 'Main Street 1', '1000', 'Copenhagen', '11111111'),
+ (2, 2, 'Office', 'Carl AB', 'Storgatan 2', '11122', 'Stockholm', '22222222');
+INSERT INTO ps_carrier (id_carrier, id_reference) VALUES (1, 7);
+INSERT INTO ps_order_state_lang (id_order_state, id_lang, name) VALUES (2, 1, 'Payment accepted'), (4, 1, 'Shipped'), (5, 1, 'Delivered');
+INSERT INTO ps_orders (id_order, reference, id_carrier, id_customer, id_address_delivery, id_address_invoice, current_state, total_discounts, total_paid, total_paid_tax_excl, total_products_wt, total_shipping, invoice_date, delivery_date, note, data, smo_service_point) VALUES
+ (1, 'ORD1', 1, 1, 1, 2, 2, 10, 80, 64, 90, 5, '2026-06-01 10:00:00', '2026-06-03 12:00:00', 'Leave at door', '{"service-point-id":"SP-1"}', NULL),
+ (2, 'ORD2', 1, 1, 1, 1, 4, 0, 150, 120, 150, 0, '2026-06-10 23:30:00', NULL, NULL, '', '{"id":"SMO-2","service-point-id":"other"}'),
+ (3, 'ORD3', 1, 2, 1, 1, 4, 0, 50, 40, 50, 0, '2026-06-11 00:00:00', NULL, NULL, '{"flexSelect":"FLEX-3"}', NULL),
+ (4, 'ORD4', 1, 1, 1, 1, 5, 0, 60, 48, 60, 0, '2026-05-01 10:00:00', NULL, NULL, '{"other":1}', NULL),
+ (5, 'ORD5', 1, 2, 1, 1, 2, 0, 20, 16, 20, 0, '2026-06-12 10:00:00', NULL, NULL, NULL, NULL),
+ (6, 'ORD6', 1, 1, 1, 1, 5, 0, 40, 32, 40, 0, '2026-05-20 10:00:00', NULL, NULL, NULL, NULL);
+INSERT INTO ps_order_carrier (id_order, weight, tracking_number) VALUES (1, 1.5, 'TRK1'), (5, 0.5, '');
+INSERT INTO ps_order_detail (id_order_detail, id_order, product_id, product_attribute_id, product_name, product_quantity, product_ean13, product_reference, total_price_tax_incl, total_price_tax_excl, unit_price_tax_incl, unit_price_tax_excl, purchase_supplier_price) VALUES
+ (1, 1, 1, 0, 'Mug', 2, '5700000000011', 'MUG-1', 100, 80, 50, 40, 20),
+ (2, 1, 2, 10, 'Shirt - Red', 1, '5700000000103', 'SHIRT-RED', 100, 80, 100, 80, 40),
+ (3, 2, 1, 0, 'Mug', 3, '5700000000011', 'MUG-1', 150, 120, 50, 40, 20),
+ (4, 3, 2, 10, 'Shirt - Red', 2, '5700000000103', 'SHIRT-RED', 200, 160, 100, 80, 40);
+INSERT INTO ps_customer_thread (id_customer_thread, id_lang, id_order) VALUES (1, 1, 1), (2, 2, 1);
+INSERT INTO ps_customer_message (id_customer_thread, message, private) VALUES (1, 'Gift wrap please', 1), (1, 'Where is my order?', 0), (2, 'Gaveindpakning', 1);
