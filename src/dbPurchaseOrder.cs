@@ -178,7 +178,7 @@ VALUES
 select last_insert_id();
 ", purchaseOrder.SupplierID, purchaseOrder.OrderDate.ToString("yyyy-MM-dd"),
 purchaseOrder.subtotal.ToString(CultureInfo.CreateSpecificCulture("en-us")), purchaseOrder.freight.ToString(CultureInfo.CreateSpecificCulture("en-us")),
-purchaseOrder.tax.ToString(CultureInfo.CreateSpecificCulture("en-us")), purchaseOrder.Total.ToString(CultureInfo.CreateSpecificCulture("en-us")), purchaseOrder.status
+purchaseOrder.tax.ToString(CultureInfo.CreateSpecificCulture("en-us")), purchaseOrder.Total.ToString(CultureInfo.CreateSpecificCulture("en-us")), (int)purchaseOrder.status
 );
             using (connect.connection)
             {

@@ -189,14 +189,44 @@ CREATE TABLE ps_category_product (
 -- Purchase orders (dbPurchaseOrder, dbPurchaseOrder_Detail; waiting quantities in dbProduct)
 CREATE TABLE DCMS_purchase_order (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-  status INT NOT NULL DEFAULT 0
+  purchase_order_number VARCHAR(64),
+  supplier_id INT,
+  order_date DATE,
+  recieved_date DATE,
+  sub_total DECIMAL(20,6) NOT NULL DEFAULT 0,
+  frieght DECIMAL(20,6) NOT NULL DEFAULT 0,
+  tax DECIMAL(20,6) NOT NULL DEFAULT 0,
+  Total DECIMAL(20,6) NOT NULL DEFAULT 0,
+  status INT NOT NULL DEFAULT 0,
+  invoice_no VARCHAR(64)
 );
 CREATE TABLE DCMS_purchase_order_details (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   POID INT,
+  purchase_order_number VARCHAR(64),
+  supplier_id INT,
   product_id INT,
   product_attribute_id INT,
-  quantity INT
+  product_name VARCHAR(255),
+  quantity INT,
+  quantity_in_stock INT,
+  quantity_recieved INT,
+  product_price DECIMAL(20,6)
+);
+-- Each line gets the number and supplier of its order when it is inserted.
+CREATE TRIGGER DCMS_purchase_order_details_order BEFORE INSERT ON DCMS_purchase_order_details FOR EACH ROW
+  SET NEW.purchase_order_number = (SELECT purchase_order_number FROM DCMS_purchase_order WHERE id = NEW.POID),
+      NEW.supplier_id = (SELECT supplier_id FROM DCMS_purchase_order WHERE id = NEW.POID);
+
+-- Suppliers and settings (dbSupplier, dbSettings)
+CREATE TABLE ps_supplier (
+  id_supplier INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(64) NOT NULL,
+  default_shipping_cost DECIMAL(20,6) NOT NULL DEFAULT 0
+);
+CREATE TABLE DCMS_Settings (
+  SettingsName VARCHAR(64) NOT NULL PRIMARY KEY,
+  Value TEXT
 );
 
 -- Customers, web orders and their lines (dbOrder, dbOrderItem, dbContact)

@@ -111,4 +111,40 @@ namespace SyleLin.Tests
         public DateTime DateAdded { get; set; }
         public IContact CreateNew() => new Contact();
     }
+
+    public class PurchaseOrder : IPurchaseOrder
+    {
+        public int Id { get; set; }
+        public string OrderId { get; set; }
+        public int SupplierID { get; set; }
+        public DateTime OrderDate { get; set; }
+        public DateTime? RecievedDate { get; set; }
+        public decimal subtotal { get; set; }
+        public decimal freight { get; set; }
+        public decimal tax { get; set; }
+        public decimal Total { get; set; }
+        public PurchaseOrderStatus status { get; set; }
+        public string InvoiceNo { get; set; }
+        public IPurchaseOrder CreateNew() => new PurchaseOrder();
+    }
+
+    public class PurchaseOrder_Detail : IPurchaseOrder_Detail
+    {
+        public int Id { get; set; }
+        public int PO_ID { get; set; }
+        public IProduct Product { get; set; }
+        public int Quantity { get; set; }
+        public int StockQuantity { get; set; }
+        public int QuantityRecieved { get; set; }
+        public decimal CostPrice { get; set; }
+        public IPurchaseOrder_Detail CreateNew() => new PurchaseOrder_Detail();
+    }
+
+    public class Supplier : ISupplier
+    {
+        public int id { get; set; }
+        public string Name { get; set; }
+        public decimal DefaultShippingCost { get; set; }
+        public ISupplier CreateNew() => new Supplier();
+    }
 }

@@ -45,6 +45,9 @@ namespace SyleLin.Tests
             dbOrder.order = new Order();
             dbOrderItem.orderDetail = new OrderItem();
             dbContact.contact = new Contact();
+            dbPurchaseOrder.purchaseOrder = new PurchaseOrder();
+            dbPurchaseOrder_Detail.purchaseOrder_Detail = new PurchaseOrder_Detail();
+            dbSupplier.supplier = new Supplier();
         }
     }
 }

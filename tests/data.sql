@@ -56,7 +56,7 @@ INSERT INTO ps_category_lang (id_category, id_shop, id_lang, name, description, 
 INSERT INTO ps_category_product (id_category, id_product, position) VALUES (2, 1, 0), (4, 1, 0), (2, 2, 0), (3, 2, 0), (2, 3, 0), (5, 3, 0), (3, 4, 0);
 
 -- Purchase orders: 1 waiting (5 mugs, 4 red shirts), 2 received (not counted as on order).
-INSERT INTO DCMS_purchase_order (id, status) VALUES (1, 0), (2, 1);
+INSERT INTO DCMS_purchase_order (id, purchase_order_number, supplier_id, order_date, status) VALUES (1, 'PO-1', 1, '2026-06-01', 0), (2, 'PO-2', 1, '2026-05-01', 1);
 INSERT INTO DCMS_purchase_order_details (POID, product_id, product_attribute_id, quantity) VALUES (1, 1, 0, 5), (1, 2, 10, 4), (2, 1, 0, 100);
 
 -- Customers, addresses and orders: 1, 4 and 6 are Carl's; 2 and 3 Dora's; 5 is changed by the status test.
@@ -88,3 +88,7 @@ INSERT INTO ps_order_detail (id_order_detail, id_order, product_id, product_attr
  (4, 3, 2, 10, 'Shirt - Red', 2, '5700000000103', 'SHIRT-RED', 200, 160, 100, 80, 40);
 INSERT INTO ps_customer_thread (id_customer_thread, id_lang, id_order) VALUES (1, 1, 1), (2, 2, 1);
 INSERT INTO ps_customer_message (id_customer_thread, message, private) VALUES (1, 'Gift wrap please', 1), (1, 'Where is my order?', 0), (2, 'Gaveindpakning', 1);
+
+-- Suppliers and settings
+INSERT INTO ps_supplier (id_supplier, name, default_shipping_cost) VALUES (1, 'Efuma', 49.5), (2, 'Maker', 0);
+INSERT INTO DCMS_Settings (SettingsName, Value) VALUES ('Envelope', '12.50'), ('Box', '30'), ('Emails', '["a@shop.test"]'), ('Pakkings', ''), ('Other', '1');
