@@ -366,3 +366,16 @@ LEFT JOIN ps_country_lang ICL ON ICL.id_country = IA.id_country AND ICL.id_lang 
 LEFT JOIN ps_order_state_lang OSL ON OSL.id_order_state = O.current_state AND OSL.id_lang = 1
 LEFT JOIN ps_carrier CA ON CA.id_carrier = O.id_carrier
 LEFT JOIN ps_order_carrier OC ON OC.id_order = O.id_order;
+
+-- Tags (dbTag, dbProductTag)
+CREATE TABLE ps_tag (
+  id_tag INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  id_lang INT UNSIGNED NOT NULL,
+  name VARCHAR(32) NOT NULL
+);
+CREATE TABLE ps_product_tag (
+  id_product INT UNSIGNED NOT NULL,
+  id_tag INT UNSIGNED NOT NULL,
+  id_lang INT UNSIGNED NOT NULL,
+  PRIMARY KEY (id_product, id_tag)
+);

@@ -147,4 +147,42 @@ namespace SyleLin.Tests
         public decimal DefaultShippingCost { get; set; }
         public ISupplier CreateNew() => new Supplier();
     }
+
+    public class StockItem : IStockItem
+    {
+        public long id { get; set; }
+        public long ProductAttributeId { get; set; }
+        public long ProductId { get; set; }
+        public string Refrence { get; set; }
+        public string Description { get; set; }
+        public string EanCode { get; set; }
+        public int InitialQuantity { get; set; }
+        public int ReservedQuantity { get; set; }
+        public int FinalQuantity { get; set; }
+        public int PhysicalQuantity { get; set; }
+        public bool ProductActive { get; set; }
+        public string SerializedObject { get; set; }
+        public decimal Cost_Price { get; set; }
+        public decimal Price { get; set; }
+        public int MinimumQuantityRed { get; set; }
+        public IStockItem CreateNew() => new StockItem();
+    }
+
+    public class Tag : ITag
+    {
+        public long Id { get; set; }
+        public string Name { get; set; }
+        public int IdLang { get; set; }
+        public void saveTag() => Id = new dbTag().PersistTag(this);
+        public ITag CreateNew() => new Tag();
+    }
+
+    public class ProductTags : IProductTags
+    {
+        public long IdProduct { get; set; }
+        public string Name { get; set; }
+        public string Tags { get; set; }
+        public List<ITag> TagsList { get; set; }
+        public IProductTags CreateNew() => new ProductTags();
+    }
 }

@@ -48,6 +48,9 @@ namespace SyleLin.Tests
             dbPurchaseOrder.purchaseOrder = new PurchaseOrder();
             dbPurchaseOrder_Detail.purchaseOrder_Detail = new PurchaseOrder_Detail();
             dbSupplier.supplier = new Supplier();
+            dbStockItem.stockItem = new StockItem();
+            dbTag.tag = new Tag();
+            dbProductTag.productTags = new ProductTags();
         }
     }
 }
