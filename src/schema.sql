@@ -228,6 +228,7 @@ CREATE TABLE DCMS_Settings (
   SettingsName VARCHAR(64) NOT NULL PRIMARY KEY,
   Value TEXT
 );
+INSERT INTO DCMS_Settings (SettingsName, Value) VALUES ('Emails', ''), ('Pakkings', '');
 
 -- Customers, web orders and their lines (dbOrder, dbOrderItem, dbContact)
 CREATE TABLE ps_gender_lang (

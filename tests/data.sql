@@ -91,7 +91,8 @@ INSERT INTO ps_customer_message (id_customer_thread, message, private) VALUES (1
 
 -- Suppliers and settings
 INSERT INTO ps_supplier (id_supplier, name, default_shipping_cost) VALUES (1, 'Efuma', 49.5), (2, 'Maker', 0);
-INSERT INTO DCMS_Settings (SettingsName, Value) VALUES ('Envelope', '12.50'), ('Box', '30'), ('Emails', '["a@shop.test"]'), ('Pakkings', ''), ('Other', '1');
+INSERT INTO DCMS_Settings (SettingsName, Value) VALUES ('Envelope', '12.50'), ('Box', '30'), ('Other', '1');
+UPDATE DCMS_Settings SET Value = '["a@shop.test"]' WHERE SettingsName = 'Emails';
 
 -- Tags: the shirt has red and cotton; the poster's Danish tag stays when its English ones change.
 INSERT INTO ps_tag (id_tag, id_lang, name) VALUES (1, 1, 'red'), (2, 1, 'cotton'), (3, 2, 'rød');
