@@ -21,14 +21,14 @@ namespace SyleLin
         /// </summary>
         public static List<string> GetDatabase(string server, string UserName, string Password)
         {
-            var db = new MySqlConnection("SERVER=" + server + "; DATABASE=" + DBInit.Database + "; UID=" + UserName + "; PASSWORD=" + Password + ";convert zero datetime=true; Allow User Variables=True");
+            using var db = new MySqlConnection("SERVER=" + server + "; DATABASE=" + DBInit.Database + "; UID=" + UserName + "; PASSWORD=" + Password + ";convert zero datetime=true; Allow User Variables=True");
             MySqlCommand myCmd = db.CreateCommand();
             myCmd.CommandText = "show databases";
             List<string> Dbs = new List<string>();
             try
             {
                 db.Open();
-                MySqlDataReader dr = myCmd.ExecuteReader();
+                using MySqlDataReader dr = myCmd.ExecuteReader();
 
                 while (dr.Read())
                 {

@@ -295,7 +295,7 @@ P.id_category_default = ?id_category_default,
     PL.meta_description = ?meta_description,
     SA.quantity =?quantity,
     SA.physical_quantity=?quantity+SA.reserved_quantity,
-    SA.location = ??StockLocation,
+    SA.location = ?StockLocation,
     P.on_volume_discount = ?megarabbat,
     PS.wholesale_price=?wholesale_price,
     PS.price=?price,
@@ -400,9 +400,9 @@ SET
     PL.meta_description = ?meta_description,
     SA.quantity =?quantity,
     SA.physical_quantity=?quantity+SA.reserved_quantity,
-    SA.location = ??StockLocation,
+    SA.location = ?StockLocation,
     P.on_volume_discount = ?megarabbat,
-    P.wholesale_price=?wholesale_price,
+    PS.wholesale_price=?wholesale_price,
     PS.price=?price,
     PS.active = ?active, 
     
@@ -480,7 +480,7 @@ PA.AdditionalEAN = ?AdditionalEAN
                 string query =
                         string.Format("insert into ps_category_product (id_category, id_product, position) values {0} ON DUPLICATE KEY UPDATE position = VALUES(position);", values);
                 // An empty category list yields "values " and "IN ()", which is invalid SQL. The
-                // error is then caught and logged only.
+                // error is then logged and thrown on to the caller.
                 values = string.Join(",", _Product.categories);
                 // Deletes the links the product no longer has. This runs after the insert, so the
                 // kept links stay in place.
@@ -507,9 +507,8 @@ delete from ps_category_product Where id_product={0} and id_category NOT IN ({1}
             }
             catch (Exception ex)
             {
-                // Errors are swallowed here. The caller gets no signal that the categories were
-                // not saved.
                 DLog.Logger.ICreateLog(DLogEventLevel.Error, "error inUpdateProductCategories", null, null, ex);
+                throw;
             }
         }
         #endregion

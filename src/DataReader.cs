@@ -87,6 +87,11 @@ namespace SyleLin
                                 bool valerteBool = db.ParseReader<bool>(dr.GetValue(index).ToString());
                                 info.SetValue(newObject, valerteBool, null);
                             }
+                            else if (info.PropertyType == typeof(List<string>))
+                            {
+                                // List columns come joined by '¤', as the employee query builds them.
+                                info.SetValue(newObject, new List<string>(dr.GetString(index).Split('¤')), null);
+                            }
                             else
                             {
                                 Type unitype = info.PropertyType;

@@ -128,10 +128,11 @@ namespace SyleLin
                     Comment = Serializer_Object.Comment;
                     SupplierLink = Serializer_Object.SupplierLink;
                     // When no links are stored, the supplier link becomes the only link, under key
-                    // 1 if it contains "efuma" and key 2 otherwise. A null SupplierLink throws
-                    // here.
+                    // 1 if it contains "efuma" and key 2 otherwise; without a supplier link there
+                    // are no links.
                     Links = Serializer_Object.Links != null && Serializer_Object.Links.Count >= 1
                         ? Serializer_Object.Links
+                        : Serializer_Object.SupplierLink == null ? new Dictionary<int, string>()
                         : new Dictionary<int, string>
                         {
                             {Serializer_Object.SupplierLink.Contains("efuma") ? 1 : 2, Serializer_Object.SupplierLink}

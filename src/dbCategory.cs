@@ -112,6 +112,8 @@ where C.id_category = ?id_category;", SharedVariables.SelectedStoreLanguageId, s
                                 cmd.ExecuteNonQuery();
                             }
                         }
+                        else
+                            return false;
 
                     }
                 }

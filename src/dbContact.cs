@@ -15,7 +15,7 @@ namespace SyleLin
             List<IContact> contacts = new List<IContact>();
 
             DBConnect dbconn = new DBConnect();
-            var sql = string.Format(MailChimpSQL, dateFrom.ToString("yyyy-MM-dd"), dateTo.ToString("yyyy-MM-dd"));
+            var sql = string.Format(MailChimpSQL, dateFrom.ToString("yyyy-MM-dd"), dateTo.ToString("yyyy-MM-dd 23:59:59"));
             using (var connection = dbconn.connection)
             {
                 using (MySqlCommand cmd = new MySqlCommand(sql, connection))
@@ -90,7 +90,6 @@ WHERE
         AND (c.`newsletter` = '1')
         AND (c.date_add >= '{0}'
         AND c.date_add <= '{1}')
-ORDER BY c.firstname ASC
-LIMIT 100 OFFSET 0";
+ORDER BY c.firstname ASC";
     }
 }

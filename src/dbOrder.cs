@@ -515,7 +515,8 @@ and o2.id_order=?OrderId;";
 
         /// <summary>
         /// Sets the order state and tracking number, then writes a history row. It returns false
-        /// only when an exception is thrown. This parameter hides the static order field.
+        /// when an exception is thrown or a connection does not open. This parameter hides the
+        /// static order field.
         /// </summary>
         public bool UpdateOrderStatus(IOrder order)
         {
@@ -545,6 +546,8 @@ where O.id_order=?ID
                             command.Parameters.AddWithValue("?TrackingNo", order.TrackingNo);
                             command.ExecuteNonQuery();
                         }
+                        else
+                            return false;
                     }
                 }
                 // A second connection runs the history insert, and it is not in a transaction with
@@ -580,6 +583,8 @@ VALUES
                             command.Parameters.AddWithValue("?date_add", DateTime.Now);
                             command.ExecuteNonQuery();
                         }
+                        else
+                            return false;
                     }
                 }
 
@@ -589,8 +594,6 @@ VALUES
                 DtoExtensions.ICreateLog(ErrorLogging.DLog.Logger, ErrorLogging.DLogEventLevel.Error, $"Error in updating order status", ex: e);
                 return false;
             }
-            // True is also returned when either OpenConnection call returns false and nothing is
-            // written.
             return true;
         }
     }

@@ -149,7 +149,7 @@ MAX(OI.unit_price_tax_excl) as unit_price_tax_excl,
 MAX(OI.unit_price_tax_incl) as unit_price_tax_incl,
 SUM(OI.product_quantity_discount) as product_quantity_discount,
 SUM(OI.discount_quantity_applied) as discount_quantity_applied,
-(SUM(OI.purchase_supplier_price) * SUM(OI.product_quantity)) as linecost,
+SUM(OI.purchase_supplier_price * OI.product_quantity) as linecost,
 
 case when ifnull(OI.product_attribute_id,0)>0 then PA.SerializedObject else P.SerializedObject end as SerializedObject,
 case when ifnull(OI.product_attribute_id,0)>0 then PA.AdditionalEAN else P.AdditionalEAN end as AdditionalEAN,
@@ -247,13 +247,13 @@ MAX(OI.unit_price_tax_excl) as unit_price_tax_excl,
 MAX(OI.unit_price_tax_incl) as unit_price_tax_incl,
 SUM(OI.product_quantity_discount) as product_quantity_discount,
 SUM(OI.discount_quantity_applied) as discount_quantity_applied,
-(SUM(OI.purchase_supplier_price) * SUM(OI.product_quantity)) as linecost,
+SUM(OI.purchase_supplier_price * OI.product_quantity) as linecost,
 
 case when ifnull(OI.product_attribute_id,0)>0 then PA.SerializedObject else P.SerializedObject end as SerializedObject,
 case when ifnull(OI.product_attribute_id,0)>0 then PA.AdditionalEAN else P.AdditionalEAN end as AdditionalEAN,
 
 
-group_concat(OI.id_order) as OrdersId,
+group_concat(distinct OI.id_order) as OrdersId,
 O.invoice_date,
 O.id_customer,
 C.email as customeremail,
@@ -280,8 +280,8 @@ Left join
                                 {
                                       order = orderDetail.CreateNew();
                                     // OrderID is parsed from the group_concat list; with grouping
-                                    // by order it holds one id, but a multi-id list does not read
-                                    // as a single number.
+                                    // by order it holds one distinct id, but a multi-id list does
+                                    // not read as a single number.
                                     order.OrderID = ParseReader<long>(dataReader["OrdersId"].ToString());
                                     order.id = ParseReader<long>(dataReader["id_order_detail"].ToString());
                                     order.ProductID = ParseReader<long>(dataReader["product_id"].ToString());

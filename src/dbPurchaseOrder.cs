@@ -220,9 +220,7 @@ WHERE `id` = {0};
                     if (connect.OpenConnection())
 
                     {
-                        // The async call is not awaited, so the method returns before the update
-                        // completes.
-                        query_Commands.ExecuteNonQueryAsync();
+                        query_Commands.ExecuteNonQuery();
                     }
                 }
             }

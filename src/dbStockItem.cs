@@ -229,8 +229,9 @@ OR ?Ean = CASE WHEN PA.id_product_attribute <> '' THEN PA.AdditionalEAN ELSE P.A
 
         /// <summary>
         /// Writes final and physical quantities plus the serialized extra details for each item,
-        /// keyed by stock id. Returns false after logging on the first failure; rows already
-        /// updated stay updated, since no transaction is used.
+        /// keyed by stock id. Returns false after logging on the first failure, or when a
+        /// connection does not open; rows already updated stay updated, since no transaction is
+        /// used.
         /// </summary>
         public bool PersistStockItems(List<IStockItem> stockItems)
         {
@@ -270,6 +271,8 @@ where id_stock_available = ?ID;";
                                 cmdNoAttribute.ExecuteNonQuery();
                             }
                         }
+                        else
+                            return false;
                     }
                 }
                 // The first using block disposed the connection; opening it again here relies on
@@ -292,6 +295,8 @@ where id_stock_available = ?ID;";
                                 cmdWhtAttribute.ExecuteNonQuery();
                             }
                         }
+                        else
+                            return false;
                     }
                 }
             }

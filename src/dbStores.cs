@@ -50,9 +50,8 @@ group by S.id_shop
                                 p.Url = dataReader["domain"].ToString();
                                 // Builds id to name, e.g. "1-English,2-Dansk" gives
                                 // {1:"English",2:"Dansk"}. A shop without languages yields an
-                                // empty string, where int.Parse throws and the whole call returns
-                                // null.
-                                p.Languages = dataReader["Langauages"].ToString().Split(char.Parse(",")).ToList().ToDictionary(s => int.Parse(s.Split(char.Parse("-")).First()), s => s.Split(char.Parse("-")).Last());
+                                // empty string and so an empty dictionary.
+                                p.Languages = dataReader["Langauages"].ToString().Split(char.Parse(","), StringSplitOptions.RemoveEmptyEntries).ToList().ToDictionary(s => int.Parse(s.Split(char.Parse("-")).First()), s => s.Split(char.Parse("-")).Last());
                                 p.IdEmployee =
                                     dataReader["id_employees"].ToString().Split(char.Parse(","))
                                         .Select(x => long.Parse(x)).ToList();

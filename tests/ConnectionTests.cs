@@ -19,6 +19,9 @@ namespace SyleLin.Tests
         {
             Assert.Contains("test_PRIVALIN", DBConnect.GetDatabase(Setup.Server, "privalin", "privalin"));
             Assert.Null(DBConnect.GetDatabase(Setup.Server, "privalin", "wrong"));
+            // Each call hands its connection back, so more calls than the pool's 100 all work.
+            for (int i = 0; i < 101; i++)
+                Assert.NotNull(DBConnect.GetDatabase(Setup.Server, "privalin", "privalin"));
         }
 
         [Fact]

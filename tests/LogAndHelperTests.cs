@@ -83,6 +83,11 @@ namespace SyleLin.Tests
             Assert.False(rows[1].Active);
             Assert.Equal(2.50m, rows[0].Price);
             Assert.Equal(-1, rows[1].Price);
+
+            DataTable employees = new DataTable();
+            employees.Columns.Add("slugs", typeof(string));
+            employees.Rows.Add("A¤B");
+            Assert.Equal(new[] { "A", "B" }, employees.CreateDataReader().MapDataToBusinessEntityCollection<EmployeeDao>()[0].Slugs);
         }
 
         public class Child : AbstractClass

@@ -96,6 +96,7 @@ namespace SyleLin.Tests
             Assert.Equal("Delivered", order.orderStatus);
             Assert.Equal("TRK5", order.TrackingNo);
             Assert.Equal("5", Setup.Scalar("select id_order_state from ps_order_history where id_order=5"));
+            Assert.False(Setup.Unreachable(() => new dbOrder().UpdateOrderStatus(order)));
         }
 
         [Fact]
@@ -141,6 +142,7 @@ namespace SyleLin.Tests
             IOrderItem mug = lines.Single(l => l.ProductID == 1);
             Assert.Equal(5m, mug.Quantity);
             Assert.Equal(250m, mug.TotalPaid);
+            Assert.Equal(100m, mug.LineCost);
             Assert.Equal(new[] { "1", "2" }, mug.OrdersId.Split(',').OrderBy(i => i));
             Assert.Equal(1m, lines.Single(l => l.CombinationID == 10).Quantity);
             Assert.Empty(new dbOrderItem().LoadOrdersDetail(new List<long>()));
@@ -155,7 +157,8 @@ namespace SyleLin.Tests
             Assert.Equal("carl@mail.test", rows[0].ContactEmail);
             Assert.Equal(1, rows[0].ContactID);
             Assert.Equal(new DateTime(2026, 6, 1, 10, 0, 0), rows[0].OrderDate);
-            Assert.Equal(2m, rows[1].Quantity);
+            Assert.Equal(3m, rows[1].Quantity);
+            Assert.Equal(110m, rows[1].LineCost);
         }
 
         [Fact]
@@ -168,6 +171,16 @@ namespace SyleLin.Tests
             Assert.Equal("Customer", carl.LastName);
             Assert.True(carl.NewsletterSubscribed);
             Assert.Equal(new DateTime(2026, 3, 10, 9, 0, 0), carl.DateAdded);
+            Assert.Single(new dbContact().GetNewSubscribedCustomers(new DateTime(2026, 3, 1), new DateTime(2026, 3, 10)));
+            Setup.Scalar("insert into ps_customer (firstname, lastname, email, newsletter, date_add) select seq, 'Many', 'many@mail.test', 1, '2025-01-05' from seq_1_to_101");
+            try
+            {
+                Assert.Equal(101, new dbContact().GetNewSubscribedCustomers(new DateTime(2025, 1, 1), new DateTime(2025, 1, 31)).Count);
+            }
+            finally
+            {
+                Setup.Scalar("delete from ps_customer where lastname='Many'");
+            }
         }
     }
 }

@@ -98,6 +98,7 @@ namespace SyleLin.Tests
             green.Minimum_Quantity_Red = 6;
             green.Quantity = 5;
             green.Stock_location = "E5";
+            green.Cost_Price = 9;
             new dbProduct().updateProducts(new List<IProduct> { poster, green });
 
             poster = Get(3);
@@ -113,6 +114,7 @@ namespace SyleLin.Tests
             Assert.Equal(6, green.Minimum_Quantity_Red);
             Assert.Equal(5, green.Quantity);
             Assert.Equal("E5", green.Stock_location);
+            Assert.Equal(9m, green.Cost_Price);
             Assert.Equal("6", Setup.Scalar("select physical_quantity from ps_stock_available where id_stock_available=6"));
             Assert.Equal("CAP", Setup.Scalar("select reference from ps_product where id_product=4"));
         }
@@ -127,7 +129,7 @@ namespace SyleLin.Tests
             Assert.Equal(new long[] { 4, 5 }, Get(3).categories.OrderBy(c => c));
 
             poster.categories = new List<long>();
-            new dbProduct().UpdateProductCategories(poster);
+            Assert.ThrowsAny<System.Exception>(() => new dbProduct().UpdateProductCategories(poster));
             Assert.Equal(new long[] { 4, 5 }, Get(3).categories.OrderBy(c => c));
         }
 
@@ -141,6 +143,7 @@ namespace SyleLin.Tests
             Assert.Equal(new Dictionary<int, string> { { 1, "https://efuma.test/x" } }, product.Links);
             product.Comment = "kept";
             Assert.Equal("kept", new ProductDTO { SerializedObject = product.SerializedObject }.Comment);
+            Assert.Empty(new ProductDTO { SerializedObject = new ProductDTO().SerializedObject }.Links);
         }
 
         [Fact]
@@ -164,6 +167,7 @@ namespace SyleLin.Tests
             Assert.Equal(9, posters.Position);
             Assert.Equal("Prints title", posters.MetaTitle);
             Assert.Equal("posters", posters.PageURL);
+            Assert.False(Setup.Unreachable(() => new dbCategory().UpdateCategories(new List<ICategory> { posters })));
         }
     }
 }

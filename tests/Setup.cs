@@ -30,6 +30,22 @@ namespace SyleLin.Tests
             }
         }
 
+        /// <summary>
+        /// Runs a call while the server setting points at a port where nothing listens.
+        /// </summary>
+        public static T Unreachable<T>(System.Func<T> call)
+        {
+            DBInit.Server = "127.0.0.1;Port=1";
+            try
+            {
+                return call();
+            }
+            finally
+            {
+                DBInit.Server = Server;
+            }
+        }
+
         [ModuleInitializer]
         public static void Init()
         {

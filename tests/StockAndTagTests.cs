@@ -57,6 +57,7 @@ namespace SyleLin.Tests
             green.PhysicalQuantity = 22;
             green.SerializedObject = "{\"SupplierLink\":\"\",\"Comment\":\"green\"}";
             Assert.True(new dbStockItem().PersistStockItems(new List<IStockItem> { poster, green }));
+            Assert.False(Setup.Unreachable(() => new dbStockItem().PersistStockItems(new List<IStockItem> { poster })));
 
             items = new dbStockItem().LoadStockItems();
             poster = items.Single(i => i.ProductId == 3);

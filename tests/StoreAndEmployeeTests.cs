@@ -18,6 +18,15 @@ namespace SyleLin.Tests
             Assert.Equal(new Dictionary<int, string> { { 1, "English" }, { 2, "Dansk" } }, stores[1].Languages);
             Assert.Equal(new List<long> { 1, 2 }, stores[1].IdEmployee.OrderBy(i => i));
             Assert.Equal(new Dictionary<int, string> { { 1, "English" } }, stores[2].Languages);
+            Setup.Scalar("insert into ps_shop values (3, 'Bare'); insert into ps_employee_shop values (1, 3)");
+            try
+            {
+                Assert.Empty(new dbStores().GetStores().Single(s => s.Id == 3).Languages);
+            }
+            finally
+            {
+                Setup.Scalar("delete from ps_shop where id_shop=3; delete from ps_employee_shop where id_shop=3");
+            }
         }
 
         [Fact]

@@ -59,7 +59,8 @@ INSERT INTO ps_category_product (id_category, id_product, position) VALUES (2, 1
 INSERT INTO DCMS_purchase_order (id, purchase_order_number, supplier_id, order_date, status) VALUES (1, 'PO-1', 1, '2026-06-01', 0), (2, 'PO-2', 1, '2026-05-01', 1);
 INSERT INTO DCMS_purchase_order_details (POID, product_id, product_attribute_id, quantity) VALUES (1, 1, 0, 5), (1, 2, 10, 4), (2, 1, 0, 100);
 
--- Customers, addresses and orders: 1, 4 and 6 are Carl's; 2 and 3 Dora's; 5 is changed by the status test.
+-- Customers, addresses and orders: 1, 4 and 6 are Carl's; 2 and 3 Dora's (3 has two red shirt lines); 5 is changed by
+-- the status test.
 INSERT INTO ps_gender_lang (id_gender, id_lang, name) VALUES (1, 1, 'Mr'), (2, 1, 'Mrs');
 INSERT INTO ps_customer (id_customer, id_shop, id_gender, firstname, lastname, email, newsletter, active, deleted, date_add) VALUES
  (1, 1, 1, 'Carl', 'Customer', 'carl@mail.test', 1, 1, 0, '2026-03-10 09:00:00'),
@@ -85,7 +86,8 @@ INSERT INTO ps_order_detail (id_order_detail, id_order, product_id, product_attr
  (1, 1, 1, 0, 'Mug', 2, '5700000000011', 'MUG-1', 100, 80, 50, 40, 20),
  (2, 1, 2, 10, 'Shirt - Red', 1, '5700000000103', 'SHIRT-RED', 100, 80, 100, 80, 40),
  (3, 2, 1, 0, 'Mug', 3, '5700000000011', 'MUG-1', 150, 120, 50, 40, 20),
- (4, 3, 2, 10, 'Shirt - Red', 2, '5700000000103', 'SHIRT-RED', 200, 160, 100, 80, 40);
+ (4, 3, 2, 10, 'Shirt - Red', 2, '5700000000103', 'SHIRT-RED', 200, 160, 100, 80, 40),
+ (5, 3, 2, 10, 'Shirt - Red', 1, '5700000000103', 'SHIRT-RED', 100, 80, 100, 80, 30);
 INSERT INTO ps_customer_thread (id_customer_thread, id_lang, id_order) VALUES (1, 1, 1), (2, 2, 1);
 INSERT INTO ps_customer_message (id_customer_thread, message, private) VALUES (1, 'Gift wrap please', 1), (1, 'Where is my order?', 0), (2, 'Gaveindpakning', 1);
 
