@@ -223,13 +223,7 @@ OI.product_reference;";
                 List<IOrderItem> orderItems = new List<IOrderItem>();              
                 IOrderItem order = orderDetail.CreateNew();
                 DBConnect connect = new DBConnect();
-                var where = "";
-                // The filter and grouping are only added for SalesOrdersData; for any other type
-                // the query has no WHERE or GROUP BY, so the aggregates collapse every order line
-                // into a single row.
-                if(HistoryType==ImportType.SalesOrdersData)
-                { 
-                  where = " \r\nwhere OI.product_id =" + ProductID + "  and OI.product_attribute_id="+ProductAttributID + "\r\n group by OI.id_order;"; }
+                var where = " \r\nwhere OI.product_id =" + ProductID + "  and OI.product_attribute_id="+ProductAttributID + "\r\n group by OI.id_order;";
 
                 // Orders and customers are left-joined, so a line whose order or customer row is
                 // missing still appears with empty contact and date values.

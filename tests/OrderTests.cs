@@ -159,6 +159,7 @@ namespace SyleLin.Tests
             Assert.Equal(new DateTime(2026, 6, 1, 10, 0, 0), rows[0].OrderDate);
             Assert.Equal(3m, rows[1].Quantity);
             Assert.Equal(110m, rows[1].LineCost);
+            Assert.Equal(2, new dbOrderItem().LoadItemOrdersHistory(2, 10, (ImportType)1).Count);
         }
 
         [Fact]
