@@ -273,9 +273,8 @@ Left join
                                 while (dataReader.Read())
                                 {
                                       order = orderDetail.CreateNew();
-                                    // OrderID is parsed from the group_concat list; with grouping
-                                    // by order it holds one distinct id, but a multi-id list does
-                                    // not read as a single number.
+                                    // OrderID is parsed from the group_concat list, which the
+                                    // grouping by order leaves with one distinct id.
                                     order.OrderID = ParseReader<long>(dataReader["OrdersId"].ToString());
                                     order.id = ParseReader<long>(dataReader["id_order_detail"].ToString());
                                     order.ProductID = ParseReader<long>(dataReader["product_id"].ToString());
