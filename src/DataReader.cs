@@ -65,9 +65,9 @@ namespace SyleLin
             Hashtable hashtable = new Hashtable();
             foreach (PropertyInfo info in businessEntityType.GetProperties())
             {
-                ColumnAttribute an = info.GetCustomAttribute<ColumnAttribute>();
+                ColumnAttribute column = info.GetCustomAttribute<ColumnAttribute>();
 
-                hashtable[an?.Name.ToUpper() ?? info.Name.ToUpper()] = info;
+                hashtable[column?.Name.ToUpper() ?? info.Name.ToUpper()] = info;
             }
             while (dr.Read())
             {
@@ -84,8 +84,8 @@ namespace SyleLin
                         {
                             if (info.PropertyType == typeof(bool))
                             {
-                                bool valerteBool = db.ParseReader<bool>(dr.GetValue(index).ToString());
-                                info.SetValue(newObject, valerteBool, null);
+                                bool boolValue = db.ParseReader<bool>(dr.GetValue(index).ToString());
+                                info.SetValue(newObject, boolValue, null);
                             }
                             else if (info.PropertyType == typeof(List<string>))
                             {
@@ -94,11 +94,10 @@ namespace SyleLin
                             }
                             else
                             {
-                                Type unitype = info.PropertyType;
                                 // Uses the column read as a string, so the column must be
                                 // text-convertible to the property type.
-                                object valerte = Convert.ChangeType(dr.GetString(index), unitype);
-                                info.SetValue(newObject, valerte, null);
+                                object value = Convert.ChangeType(dr.GetString(index), info.PropertyType);
+                                info.SetValue(newObject, value, null);
                             }
                         }
                     }
