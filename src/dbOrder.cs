@@ -28,10 +28,10 @@ namespace SyleLin
         {
             try
             {
-                List<IOrder> Placeholder = new List<IOrder>();
+                List<IOrder> orders = new List<IOrder>();
                 // Created before any row is read, so a null static order fails here and is logged
                 // like any query error.
-                IOrder PlaceholderBC = order.CreateNew();
+                IOrder webOrder = order.CreateNew();
                 DBConnect dBConnect = new DBConnect();
                 // query
                 string query = @"
@@ -54,50 +54,50 @@ SELECT * FROM WebOrders
                                 {
                                     // A fresh instance for every row; reusing one object would
                                     // leave the list holding the same order many times.
-                                    PlaceholderBC = order.CreateNew();
+                                    webOrder = order.CreateNew();
                                     // Numeric and date columns go through their string form, so a
                                     // NULL column becomes an empty string before ParseReader sees
                                     // it.
-                                    PlaceholderBC.id = ParseReader<long>(reader["id_order"].ToString());
-                                    PlaceholderBC.Reference = reader["reference"].ToString();
-                                    PlaceholderBC.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
-                                    PlaceholderBC.DeliveryAddress.Address1 = reader["delivery_address"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Alias = reader["delivery_address_alias"].ToString();
-                                    PlaceholderBC.DeliveryAddress.City = reader["delivery_address_city"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Company = reader["delivery_address_company"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Phone = reader["delivery_address_phone"].ToString();
-                                    PlaceholderBC.DeliveryAddress.ZipCode = reader["delivery_address_postcode"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Country = reader["delivery_address_country"].ToString();
-                                    PlaceholderBC.DeliveryAddress.CountryCode = reader["delivery_address_country_iso_code"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Address1 = reader["invoice_address"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Alias = reader["invoice_address_alias"].ToString();
-                                    PlaceholderBC.InvoiceAddress.City = reader["invoice_address_city"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Company = reader["invoice_address_company"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Phone = reader["invoice_address_phone"].ToString();
-                                    PlaceholderBC.InvoiceAddress.ZipCode = reader["invoice_address_postcode"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Country = reader["invoice_address_country"].ToString();
-                                    PlaceholderBC.InvoiceAddress.CountryCode = reader["invoice_address_country_iso_code"].ToString();
+                                    webOrder.id = ParseReader<long>(reader["id_order"].ToString());
+                                    webOrder.Reference = reader["reference"].ToString();
+                                    webOrder.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
+                                    webOrder.DeliveryAddress.Address1 = reader["delivery_address"].ToString();
+                                    webOrder.DeliveryAddress.Alias = reader["delivery_address_alias"].ToString();
+                                    webOrder.DeliveryAddress.City = reader["delivery_address_city"].ToString();
+                                    webOrder.DeliveryAddress.Company = reader["delivery_address_company"].ToString();
+                                    webOrder.DeliveryAddress.Phone = reader["delivery_address_phone"].ToString();
+                                    webOrder.DeliveryAddress.ZipCode = reader["delivery_address_postcode"].ToString();
+                                    webOrder.DeliveryAddress.Country = reader["delivery_address_country"].ToString();
+                                    webOrder.DeliveryAddress.CountryCode = reader["delivery_address_country_iso_code"].ToString();
+                                    webOrder.InvoiceAddress.Address1 = reader["invoice_address"].ToString();
+                                    webOrder.InvoiceAddress.Alias = reader["invoice_address_alias"].ToString();
+                                    webOrder.InvoiceAddress.City = reader["invoice_address_city"].ToString();
+                                    webOrder.InvoiceAddress.Company = reader["invoice_address_company"].ToString();
+                                    webOrder.InvoiceAddress.Phone = reader["invoice_address_phone"].ToString();
+                                    webOrder.InvoiceAddress.ZipCode = reader["invoice_address_postcode"].ToString();
+                                    webOrder.InvoiceAddress.Country = reader["invoice_address_country"].ToString();
+                                    webOrder.InvoiceAddress.CountryCode = reader["invoice_address_country_iso_code"].ToString();
                                     // Top-level Country and CountryIsoCode repeat the delivery
                                     // address values, not the invoice ones.
-                                    PlaceholderBC.Country = reader["delivery_address_country"].ToString();
-                                    PlaceholderBC.CountryIsoCode = reader["delivery_address_country_iso_code"].ToString();
-                                    PlaceholderBC.Note = reader["note"].ToString();
-                                    PlaceholderBC.Customer_Email = reader["customeremail"].ToString();
-                                    PlaceholderBC.Customer = reader["customername"].ToString();
-                                    PlaceholderBC.orderStatus = reader["orderstate"].ToString();
-                                    PlaceholderBC.orderStatusID = ParseReader<long>(reader["orderstateid"].ToString());
-                                    PlaceholderBC.shippingID = ParseReader<long>(reader["shippingmethodid"].ToString());
-                                    PlaceholderBC.shippingReferenceID = ParseReader<long>(reader["carrier_ref_id"].ToString());
-                                    PlaceholderBC.OrderWeight = ParseReader<decimal>(reader["weight"].ToString());
-                                    PlaceholderBC.TrackingNo = reader["tracking_number"].ToString();
-                                    PlaceholderBC.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
-                                    PlaceholderBC.TotalPaid_NoTax = ParseReader<decimal>(reader["subtotal"].ToString());
-                                    PlaceholderBC.TotalCost = ParseReader<decimal>(reader["TotalCost"].ToString());
-                                    PlaceholderBC.TotalDiscount = ParseReader<decimal>(reader["total_discounts"].ToString());
-                                    PlaceholderBC.TotalDiscountPercent = ParseReader<decimal>(reader["discountpercent"].ToString());
-                                    PlaceholderBC.TotalShipping = ParseReader<decimal>(reader["total_shipping"].ToString());
-                                    PlaceholderBC.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
-                                    PlaceholderBC.DeliveryDate = ParseReader<DateTime>(reader["delivery_date"].ToString());
+                                    webOrder.Country = reader["delivery_address_country"].ToString();
+                                    webOrder.CountryIsoCode = reader["delivery_address_country_iso_code"].ToString();
+                                    webOrder.Note = reader["note"].ToString();
+                                    webOrder.Customer_Email = reader["customeremail"].ToString();
+                                    webOrder.Customer = reader["customername"].ToString();
+                                    webOrder.orderStatus = reader["orderstate"].ToString();
+                                    webOrder.orderStatusID = ParseReader<long>(reader["orderstateid"].ToString());
+                                    webOrder.shippingID = ParseReader<long>(reader["shippingmethodid"].ToString());
+                                    webOrder.shippingReferenceID = ParseReader<long>(reader["carrier_ref_id"].ToString());
+                                    webOrder.OrderWeight = ParseReader<decimal>(reader["weight"].ToString());
+                                    webOrder.TrackingNo = reader["tracking_number"].ToString();
+                                    webOrder.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
+                                    webOrder.TotalPaid_NoTax = ParseReader<decimal>(reader["subtotal"].ToString());
+                                    webOrder.TotalCost = ParseReader<decimal>(reader["TotalCost"].ToString());
+                                    webOrder.TotalDiscount = ParseReader<decimal>(reader["total_discounts"].ToString());
+                                    webOrder.TotalDiscountPercent = ParseReader<decimal>(reader["discountpercent"].ToString());
+                                    webOrder.TotalShipping = ParseReader<decimal>(reader["total_shipping"].ToString());
+                                    webOrder.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
+                                    webOrder.DeliveryDate = ParseReader<DateTime>(reader["delivery_date"].ToString());
                                     
                                     // The data column takes priority. smo_service_point is read
                                     // only when data is empty or whitespace.
@@ -133,17 +133,17 @@ SELECT * FROM WebOrders
                                         // Any JSON that parses but lacks servicepointid makes this
                                         // dynamic access throw. The catch then drops the whole
                                         // list, not just this row.
-                                        PlaceholderBC.ServicePoint = servicepoint.servicepointid;
+                                        webOrder.ServicePoint = servicepoint.servicepointid;
                                     }
                                     else if(!String.IsNullOrEmpty(reader["smo_service_point"].ToString().Trim()))
                                     {
                                         // This source is read through its id property, so the key
                                         // rename here does not affect the value that is taken.
                                         dynamic servicepoint = JsonConvert.DeserializeObject(reader["smo_service_point"].ToString().Replace("service-point-id", "servicepointid"));
-                                        PlaceholderBC.ServicePoint = servicepoint.id;
+                                        webOrder.ServicePoint = servicepoint.id;
                                     }
 
-                                    Placeholder.Add(PlaceholderBC);
+                                    orders.Add(webOrder);
                                 }
                             }
                         }
@@ -151,7 +151,7 @@ SELECT * FROM WebOrders
                 }
                 // When OpenConnection returns false, no rows are read and the empty list is
                 // returned as if the table were empty.
-                return Placeholder;
+                return orders;
             }
             catch (Exception e)
             {
@@ -169,8 +169,8 @@ SELECT * FROM WebOrders
         {
             try
             {
-                List<IOrder> Placeholder = new List<IOrder>();
-                IOrder PlaceholderBC = order.CreateNew();
+                List<IOrder> orders = new List<IOrder>();
+                IOrder webOrder = order.CreateNew();
                 DBConnect dBConnect = new DBConnect();
                 // query
                 string query = @"
@@ -199,45 +199,45 @@ WHERE invoice_date between ?StartDate
                                 {
                                     // Row mapping is kept field for field the same as LoadOrders,
                                     // so a column change has to be made in all three loaders.
-                                    PlaceholderBC = order.CreateNew();
-                                    PlaceholderBC.id = ParseReader<long>(reader["id_order"].ToString());
-                                    PlaceholderBC.Reference = reader["reference"].ToString();
-                                    PlaceholderBC.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
-                                    PlaceholderBC.DeliveryAddress.Address1 = reader["delivery_address"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Alias = reader["delivery_address_alias"].ToString();
-                                    PlaceholderBC.DeliveryAddress.City = reader["delivery_address_city"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Company = reader["delivery_address_company"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Phone = reader["delivery_address_phone"].ToString();
-                                    PlaceholderBC.DeliveryAddress.ZipCode = reader["delivery_address_postcode"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Country = reader["delivery_address_country"].ToString();
-                                    PlaceholderBC.DeliveryAddress.CountryCode = reader["delivery_address_country_iso_code"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Address1 = reader["invoice_address"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Alias = reader["invoice_address_alias"].ToString();
-                                    PlaceholderBC.InvoiceAddress.City = reader["invoice_address_city"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Company = reader["invoice_address_company"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Phone = reader["invoice_address_phone"].ToString();
-                                    PlaceholderBC.InvoiceAddress.ZipCode = reader["invoice_address_postcode"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Country = reader["invoice_address_country"].ToString();
-                                    PlaceholderBC.InvoiceAddress.CountryCode = reader["invoice_address_country_iso_code"].ToString();
-                                    PlaceholderBC.Country = reader["delivery_address_country"].ToString();
-                                    PlaceholderBC.CountryIsoCode = reader["delivery_address_country_iso_code"].ToString();
-                                    PlaceholderBC.Note = reader["note"].ToString();
-                                    PlaceholderBC.Customer_Email = reader["customeremail"].ToString();
-                                    PlaceholderBC.Customer = reader["customername"].ToString();
-                                    PlaceholderBC.orderStatus = reader["orderstate"].ToString();
-                                    PlaceholderBC.orderStatusID = ParseReader<long>(reader["orderstateid"].ToString());
-                                    PlaceholderBC.shippingID = ParseReader<long>(reader["shippingmethodid"].ToString());
-                                    PlaceholderBC.shippingReferenceID = ParseReader<long>(reader["carrier_ref_id"].ToString());
-                                    PlaceholderBC.OrderWeight = ParseReader<decimal>(reader["weight"].ToString());
-                                    PlaceholderBC.TrackingNo = reader["tracking_number"].ToString();
-                                    PlaceholderBC.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
-                                    PlaceholderBC.TotalPaid_NoTax = ParseReader<decimal>(reader["subtotal"].ToString());
-                                    PlaceholderBC.TotalCost = ParseReader<decimal>(reader["TotalCost"].ToString());
-                                    PlaceholderBC.TotalDiscount = ParseReader<decimal>(reader["total_discounts"].ToString());
-                                    PlaceholderBC.TotalDiscountPercent = ParseReader<decimal>(reader["discountpercent"].ToString());
-                                    PlaceholderBC.TotalShipping = ParseReader<decimal>(reader["total_shipping"].ToString());
-                                    PlaceholderBC.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
-                                    PlaceholderBC.DeliveryDate = ParseReader<DateTime>(reader["delivery_date"].ToString());
+                                    webOrder = order.CreateNew();
+                                    webOrder.id = ParseReader<long>(reader["id_order"].ToString());
+                                    webOrder.Reference = reader["reference"].ToString();
+                                    webOrder.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
+                                    webOrder.DeliveryAddress.Address1 = reader["delivery_address"].ToString();
+                                    webOrder.DeliveryAddress.Alias = reader["delivery_address_alias"].ToString();
+                                    webOrder.DeliveryAddress.City = reader["delivery_address_city"].ToString();
+                                    webOrder.DeliveryAddress.Company = reader["delivery_address_company"].ToString();
+                                    webOrder.DeliveryAddress.Phone = reader["delivery_address_phone"].ToString();
+                                    webOrder.DeliveryAddress.ZipCode = reader["delivery_address_postcode"].ToString();
+                                    webOrder.DeliveryAddress.Country = reader["delivery_address_country"].ToString();
+                                    webOrder.DeliveryAddress.CountryCode = reader["delivery_address_country_iso_code"].ToString();
+                                    webOrder.InvoiceAddress.Address1 = reader["invoice_address"].ToString();
+                                    webOrder.InvoiceAddress.Alias = reader["invoice_address_alias"].ToString();
+                                    webOrder.InvoiceAddress.City = reader["invoice_address_city"].ToString();
+                                    webOrder.InvoiceAddress.Company = reader["invoice_address_company"].ToString();
+                                    webOrder.InvoiceAddress.Phone = reader["invoice_address_phone"].ToString();
+                                    webOrder.InvoiceAddress.ZipCode = reader["invoice_address_postcode"].ToString();
+                                    webOrder.InvoiceAddress.Country = reader["invoice_address_country"].ToString();
+                                    webOrder.InvoiceAddress.CountryCode = reader["invoice_address_country_iso_code"].ToString();
+                                    webOrder.Country = reader["delivery_address_country"].ToString();
+                                    webOrder.CountryIsoCode = reader["delivery_address_country_iso_code"].ToString();
+                                    webOrder.Note = reader["note"].ToString();
+                                    webOrder.Customer_Email = reader["customeremail"].ToString();
+                                    webOrder.Customer = reader["customername"].ToString();
+                                    webOrder.orderStatus = reader["orderstate"].ToString();
+                                    webOrder.orderStatusID = ParseReader<long>(reader["orderstateid"].ToString());
+                                    webOrder.shippingID = ParseReader<long>(reader["shippingmethodid"].ToString());
+                                    webOrder.shippingReferenceID = ParseReader<long>(reader["carrier_ref_id"].ToString());
+                                    webOrder.OrderWeight = ParseReader<decimal>(reader["weight"].ToString());
+                                    webOrder.TrackingNo = reader["tracking_number"].ToString();
+                                    webOrder.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
+                                    webOrder.TotalPaid_NoTax = ParseReader<decimal>(reader["subtotal"].ToString());
+                                    webOrder.TotalCost = ParseReader<decimal>(reader["TotalCost"].ToString());
+                                    webOrder.TotalDiscount = ParseReader<decimal>(reader["total_discounts"].ToString());
+                                    webOrder.TotalDiscountPercent = ParseReader<decimal>(reader["discountpercent"].ToString());
+                                    webOrder.TotalShipping = ParseReader<decimal>(reader["total_shipping"].ToString());
+                                    webOrder.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
+                                    webOrder.DeliveryDate = ParseReader<DateTime>(reader["delivery_date"].ToString());
                                     // The same service point precedence applies: data first, then
                                     // smo_service_point.
                                     if (!String.IsNullOrEmpty(reader["data"].ToString().Trim()))
@@ -261,20 +261,20 @@ WHERE invoice_date between ?StartDate
                                         }
 
 
-                                        PlaceholderBC.ServicePoint = servicepoint.servicepointid;
+                                        webOrder.ServicePoint = servicepoint.servicepointid;
                                     }
                                     else if (!String.IsNullOrEmpty(reader["smo_service_point"].ToString().Trim()))
                                     {
                                         dynamic servicepoint = JsonConvert.DeserializeObject(reader["smo_service_point"].ToString().Replace("service-point-id", "servicepointid"));
-                                        PlaceholderBC.ServicePoint = servicepoint.id;
+                                        webOrder.ServicePoint = servicepoint.id;
                                     }
-                                    Placeholder.Add(PlaceholderBC);
+                                    orders.Add(webOrder);
                                 }
                             }
                         }
                     }
                 }
-                return Placeholder;
+                return orders;
             }
             catch (Exception e)
             {
@@ -290,8 +290,8 @@ WHERE invoice_date between ?StartDate
         {
             try
             {
-                List<IOrder> Placeholder = new List<IOrder>();
-                IOrder PlaceholderBC = order.CreateNew();
+                List<IOrder> orders = new List<IOrder>();
+                IOrder webOrder = order.CreateNew();
                 DBConnect dBConnect = new DBConnect();
                 // query
                 string query = @"SELECT * FROM WebOrders
@@ -311,45 +311,45 @@ where orderstateid=2
                                 while (reader.Read())
                                 {
                                     // Fresh instance per row, as in LoadOrders.
-                                    PlaceholderBC = order.CreateNew();
-                                    PlaceholderBC.id = ParseReader<long>(reader["id_order"].ToString());
-                                    PlaceholderBC.Reference = reader["reference"].ToString();
-                                    PlaceholderBC.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
-                                    PlaceholderBC.DeliveryAddress.Address1 = reader["delivery_address"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Alias = reader["delivery_address_alias"].ToString();
-                                    PlaceholderBC.DeliveryAddress.City = reader["delivery_address_city"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Company = reader["delivery_address_company"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Phone = reader["delivery_address_phone"].ToString();
-                                    PlaceholderBC.DeliveryAddress.ZipCode = reader["delivery_address_postcode"].ToString();
-                                    PlaceholderBC.DeliveryAddress.Country = reader["delivery_address_country"].ToString();
-                                    PlaceholderBC.DeliveryAddress.CountryCode = reader["delivery_address_country_iso_code"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Address1 = reader["invoice_address"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Alias = reader["invoice_address_alias"].ToString();
-                                    PlaceholderBC.InvoiceAddress.City = reader["invoice_address_city"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Company = reader["invoice_address_company"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Phone = reader["invoice_address_phone"].ToString();
-                                    PlaceholderBC.InvoiceAddress.ZipCode = reader["invoice_address_postcode"].ToString();
-                                    PlaceholderBC.InvoiceAddress.Country = reader["invoice_address_country"].ToString();
-                                    PlaceholderBC.InvoiceAddress.CountryCode = reader["invoice_address_country_iso_code"].ToString();
-                                    PlaceholderBC.Country = reader["delivery_address_country"].ToString();
-                                    PlaceholderBC.CountryIsoCode = reader["delivery_address_country_iso_code"].ToString();
-                                    PlaceholderBC.Note = reader["note"].ToString();
-                                    PlaceholderBC.Customer_Email = reader["customeremail"].ToString();
-                                    PlaceholderBC.Customer = reader["customername"].ToString();
-                                    PlaceholderBC.orderStatus = reader["orderstate"].ToString();
-                                    PlaceholderBC.orderStatusID = ParseReader<long>(reader["orderstateid"].ToString());
-                                    PlaceholderBC.shippingID = ParseReader<long>(reader["shippingmethodid"].ToString());
-                                    PlaceholderBC.shippingReferenceID = ParseReader<long>(reader["carrier_ref_id"].ToString());
-                                    PlaceholderBC.OrderWeight = ParseReader<decimal>(reader["weight"].ToString());
-                                    PlaceholderBC.TrackingNo = reader["tracking_number"].ToString();
-                                    PlaceholderBC.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
-                                    PlaceholderBC.TotalPaid_NoTax = ParseReader<decimal>(reader["subtotal"].ToString());
-                                    PlaceholderBC.TotalCost = ParseReader<decimal>(reader["TotalCost"].ToString());
-                                    PlaceholderBC.TotalDiscount = ParseReader<decimal>(reader["total_discounts"].ToString());
-                                    PlaceholderBC.TotalDiscountPercent = ParseReader<decimal>(reader["discountpercent"].ToString());
-                                    PlaceholderBC.TotalShipping = ParseReader<decimal>(reader["total_shipping"].ToString());
-                                    PlaceholderBC.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
-                                    PlaceholderBC.DeliveryDate = ParseReader<DateTime>(reader["delivery_date"].ToString());
+                                    webOrder = order.CreateNew();
+                                    webOrder.id = ParseReader<long>(reader["id_order"].ToString());
+                                    webOrder.Reference = reader["reference"].ToString();
+                                    webOrder.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
+                                    webOrder.DeliveryAddress.Address1 = reader["delivery_address"].ToString();
+                                    webOrder.DeliveryAddress.Alias = reader["delivery_address_alias"].ToString();
+                                    webOrder.DeliveryAddress.City = reader["delivery_address_city"].ToString();
+                                    webOrder.DeliveryAddress.Company = reader["delivery_address_company"].ToString();
+                                    webOrder.DeliveryAddress.Phone = reader["delivery_address_phone"].ToString();
+                                    webOrder.DeliveryAddress.ZipCode = reader["delivery_address_postcode"].ToString();
+                                    webOrder.DeliveryAddress.Country = reader["delivery_address_country"].ToString();
+                                    webOrder.DeliveryAddress.CountryCode = reader["delivery_address_country_iso_code"].ToString();
+                                    webOrder.InvoiceAddress.Address1 = reader["invoice_address"].ToString();
+                                    webOrder.InvoiceAddress.Alias = reader["invoice_address_alias"].ToString();
+                                    webOrder.InvoiceAddress.City = reader["invoice_address_city"].ToString();
+                                    webOrder.InvoiceAddress.Company = reader["invoice_address_company"].ToString();
+                                    webOrder.InvoiceAddress.Phone = reader["invoice_address_phone"].ToString();
+                                    webOrder.InvoiceAddress.ZipCode = reader["invoice_address_postcode"].ToString();
+                                    webOrder.InvoiceAddress.Country = reader["invoice_address_country"].ToString();
+                                    webOrder.InvoiceAddress.CountryCode = reader["invoice_address_country_iso_code"].ToString();
+                                    webOrder.Country = reader["delivery_address_country"].ToString();
+                                    webOrder.CountryIsoCode = reader["delivery_address_country_iso_code"].ToString();
+                                    webOrder.Note = reader["note"].ToString();
+                                    webOrder.Customer_Email = reader["customeremail"].ToString();
+                                    webOrder.Customer = reader["customername"].ToString();
+                                    webOrder.orderStatus = reader["orderstate"].ToString();
+                                    webOrder.orderStatusID = ParseReader<long>(reader["orderstateid"].ToString());
+                                    webOrder.shippingID = ParseReader<long>(reader["shippingmethodid"].ToString());
+                                    webOrder.shippingReferenceID = ParseReader<long>(reader["carrier_ref_id"].ToString());
+                                    webOrder.OrderWeight = ParseReader<decimal>(reader["weight"].ToString());
+                                    webOrder.TrackingNo = reader["tracking_number"].ToString();
+                                    webOrder.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
+                                    webOrder.TotalPaid_NoTax = ParseReader<decimal>(reader["subtotal"].ToString());
+                                    webOrder.TotalCost = ParseReader<decimal>(reader["TotalCost"].ToString());
+                                    webOrder.TotalDiscount = ParseReader<decimal>(reader["total_discounts"].ToString());
+                                    webOrder.TotalDiscountPercent = ParseReader<decimal>(reader["discountpercent"].ToString());
+                                    webOrder.TotalShipping = ParseReader<decimal>(reader["total_shipping"].ToString());
+                                    webOrder.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
+                                    webOrder.DeliveryDate = ParseReader<DateTime>(reader["delivery_date"].ToString());
                                     // The same service point handling as LoadOrders. A change to
                                     // the JSON keys has to be repeated here.
                                     if (!String.IsNullOrEmpty(reader["data"].ToString().Trim()))
@@ -370,20 +370,20 @@ where orderstateid=2
                                         {
                                             servicepoint = JsonConvert.DeserializeObject("{\"servicepointid\":\"\"}");
                                         }
-                                        PlaceholderBC.ServicePoint = servicepoint.servicepointid;
+                                        webOrder.ServicePoint = servicepoint.servicepointid;
                                     }
                                     else if (!String.IsNullOrEmpty(reader["smo_service_point"].ToString().Trim()))
                                     {
                                         dynamic servicepoint = JsonConvert.DeserializeObject(reader["smo_service_point"].ToString().Replace("service-point-id", "servicepointid"));
-                                        PlaceholderBC.ServicePoint = servicepoint.id;
+                                        webOrder.ServicePoint = servicepoint.id;
                                     }
-                                    Placeholder.Add(PlaceholderBC);
+                                    orders.Add(webOrder);
                                 }
                             }
                         }
                     }
                 }
-                return Placeholder;
+                return orders;
             }
             catch (Exception e)
             {
@@ -460,8 +460,8 @@ WHERE
         {
             try
             {
-                List<IOrder> Placeholder = new List<IOrder>();
-                IOrder PlaceholderBC = order.CreateNew();
+                List<IOrder> orders = new List<IOrder>();
+                IOrder webOrder = order.CreateNew();
                 DBConnect dBConnect = new DBConnect();
                 // query
                 string query = @"select o.id_order,o.reference,o.id_customer,FORMAT(o.total_paid,2) as total,o.invoice_date
@@ -489,22 +489,22 @@ and o2.id_order=?OrderId;";
                                 {
                                     // Only Count is used from these objects, but building them
                                     // still needs the static order to be set.
-                                    PlaceholderBC = order.CreateNew();
-                                    PlaceholderBC.id = ParseReader<long>(reader["id_order"].ToString());
-                                    PlaceholderBC.Reference = reader["reference"].ToString();
-                                    PlaceholderBC.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
+                                    webOrder = order.CreateNew();
+                                    webOrder.id = ParseReader<long>(reader["id_order"].ToString());
+                                    webOrder.Reference = reader["reference"].ToString();
+                                    webOrder.CustomerId = ParseReader<long>(reader["id_customer"].ToString());
                                     // FORMAT returns text and can add thousands separators, such
                                     // as 1,234.50, so the parsed total depends on ParseReader
                                     // accepting that text.
-                                    PlaceholderBC.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
-                                    PlaceholderBC.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
-                                    Placeholder.Add(PlaceholderBC);
+                                    webOrder.TotalPaid = ParseReader<decimal>(reader["total"].ToString());
+                                    webOrder.Invoice_Date = ParseReader<DateTime>(reader["invoice_date"].ToString());
+                                    orders.Add(webOrder);
                                 }
                             }
                         }
                     }
                 }
-                return Placeholder.Count;
+                return orders.Count;
             }
             catch (Exception e)
             {
