@@ -28,7 +28,7 @@ namespace SyleLin
                 List<IOrderItem> orderItems = new List<IOrderItem>();
                 // This instance is replaced on every row, so it is never returned; it only makes a
                 // null prototype fail inside the try.
-                IOrderItem order = orderDetail.CreateNew();
+                IOrderItem orderItem = orderDetail.CreateNew();
 
                 DBConnect connect = new DBConnect();
 
@@ -68,39 +68,39 @@ case when ifnull(OI.product_attribute_id,0)>0 then PA.AdditionalEAN else P.Addit
                 // block.
                 using (connect.connection)
                 {
-                    using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                    using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                     {
                         // When OpenConnection returns false no query runs and an empty list comes
                         // back, the same as an order with no lines.
                         if (connect.OpenConnection())
                         {
-                            using (MySqlDataReader dataReader = query_Commands.ExecuteReader())
+                            using (MySqlDataReader dataReader = command.ExecuteReader())
                             {
                                 while (dataReader.Read())
                                 {
                                     // A fresh instance per row keeps each list entry separate;
                                     // reusing one object would make every entry show the last row.
-                                    order = orderDetail.CreateNew();
-                                    order.OrderID = OrderId;
-                                    order.id = ParseReader<long>(dataReader["id_order_detail"].ToString());                                    
-                                    order.ProductID = ParseReader<long>((dataReader["product_id"].ToString()));
-                                    order.CombinationID = ParseReader<long>((dataReader["product_attribute_id"].ToString()));
-                                    order.Description = dataReader["product_name"].ToString();
-                                    order.EanCode = dataReader["product_ean13"].ToString();
-                                    order.AdditionalEAN = dataReader["AdditionalEAN"].ToString();
-                                    order.Reference = dataReader["product_reference"].ToString();
+                                    orderItem = orderDetail.CreateNew();
+                                    orderItem.OrderID = OrderId;
+                                    orderItem.id = ParseReader<long>(dataReader["id_order_detail"].ToString());                                    
+                                    orderItem.ProductID = ParseReader<long>(dataReader["product_id"].ToString());
+                                    orderItem.CombinationID = ParseReader<long>(dataReader["product_attribute_id"].ToString());
+                                    orderItem.Description = dataReader["product_name"].ToString();
+                                    orderItem.EanCode = dataReader["product_ean13"].ToString();
+                                    orderItem.AdditionalEAN = dataReader["AdditionalEAN"].ToString();
+                                    orderItem.Reference = dataReader["product_reference"].ToString();
                                     // Quantity is parsed as int and then widened, so the column
                                     // must hold a whole number.
-                                    order.Quantity = (decimal)ParseReader<int>((dataReader["product_quantity"].ToString()));
-                                    order.TotalPaid = ParseReader<decimal>(dataReader["total_price_tax_incl"].ToString());
-                                    order.TotalPaid_NoTAX = ParseReader<decimal>(dataReader["total_price_tax_excl"].ToString());
-                                    order.UnitPrice = ParseReader<decimal>(dataReader["unit_price_tax_incl"].ToString());
-                                    order.LineDiscount = ParseReader<decimal>(dataReader["product_quantity_discount"].ToString());
+                                    orderItem.Quantity = ParseReader<int>(dataReader["product_quantity"].ToString());
+                                    orderItem.TotalPaid = ParseReader<decimal>(dataReader["total_price_tax_incl"].ToString());
+                                    orderItem.TotalPaid_NoTAX = ParseReader<decimal>(dataReader["total_price_tax_excl"].ToString());
+                                    orderItem.UnitPrice = ParseReader<decimal>(dataReader["unit_price_tax_incl"].ToString());
+                                    orderItem.LineDiscount = ParseReader<decimal>(dataReader["product_quantity_discount"].ToString());
                                     // linecost is the supplier unit price times quantity, e.g.
                                     // 4.50 times 3 gives 13.50.
-                                    order.LineCost = ParseReader<decimal>(dataReader["linecost"].ToString());
-                                    order.SerializedObject = dataReader["SerializedObject"].ToString();
-                                    orderItems.Add(order);
+                                    orderItem.LineCost = ParseReader<decimal>(dataReader["linecost"].ToString());
+                                    orderItem.SerializedObject = dataReader["SerializedObject"].ToString();
+                                    orderItems.Add(orderItem);
                                 }
                             }
                         }
@@ -127,7 +127,7 @@ case when ifnull(OI.product_attribute_id,0)>0 then PA.AdditionalEAN else P.Addit
                 List<IOrderItem> orderItems = new List<IOrderItem>();
                 if (OrdersId.Count == 0)
                 { return new List<IOrderItem>(); }
-                IOrderItem order = orderDetail.CreateNew();
+                IOrderItem orderItem = orderDetail.CreateNew();
 
                 DBConnect connect = new DBConnect();
 
@@ -171,33 +171,33 @@ OI.product_ean13,
 OI.product_reference;";
                 using (connect.connection)
                 {
-                    using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                    using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                     {
                         if (connect.OpenConnection())
                         {
-                            using (MySqlDataReader dataReader = query_Commands.ExecuteReader())
+                            using (MySqlDataReader dataReader = command.ExecuteReader())
                             {
                                 while (dataReader.Read())
                                 {
-                                    order = orderDetail.CreateNew();
-                                    order.id = ParseReader<long>(dataReader["id_order_detail"].ToString());                                    
-                                    order.ProductID = ParseReader<long>((dataReader["product_id"].ToString()));
-                                    order.CombinationID = ParseReader<long>((dataReader["product_attribute_id"].ToString()));
-                                    order.Description = dataReader["product_name"].ToString();
-                                    order.EanCode = dataReader["product_ean13"].ToString();
-                                    order.AdditionalEAN = dataReader["AdditionalEAN"].ToString();
-                                    order.Reference = dataReader["product_reference"].ToString();
-                                    order.Quantity = (decimal)ParseReader<int>((dataReader["product_quantity"].ToString()));
-                                    order.TotalPaid = ParseReader<decimal>(dataReader["total_price_tax_incl"].ToString());
-                                    order.TotalPaid_NoTAX = ParseReader<decimal>(dataReader["total_price_tax_excl"].ToString());
-                                    order.UnitPrice = ParseReader<decimal>(dataReader["unit_price_tax_incl"].ToString());
-                                    order.LineDiscount = ParseReader<decimal>(dataReader["product_quantity_discount"].ToString());
-                                    order.LineCost = ParseReader<decimal>(dataReader["linecost"].ToString());
-                                    order.SerializedObject = dataReader["SerializedObject"].ToString();
+                                    orderItem = orderDetail.CreateNew();
+                                    orderItem.id = ParseReader<long>(dataReader["id_order_detail"].ToString());                                    
+                                    orderItem.ProductID = ParseReader<long>(dataReader["product_id"].ToString());
+                                    orderItem.CombinationID = ParseReader<long>(dataReader["product_attribute_id"].ToString());
+                                    orderItem.Description = dataReader["product_name"].ToString();
+                                    orderItem.EanCode = dataReader["product_ean13"].ToString();
+                                    orderItem.AdditionalEAN = dataReader["AdditionalEAN"].ToString();
+                                    orderItem.Reference = dataReader["product_reference"].ToString();
+                                    orderItem.Quantity = ParseReader<int>(dataReader["product_quantity"].ToString());
+                                    orderItem.TotalPaid = ParseReader<decimal>(dataReader["total_price_tax_incl"].ToString());
+                                    orderItem.TotalPaid_NoTAX = ParseReader<decimal>(dataReader["total_price_tax_excl"].ToString());
+                                    orderItem.UnitPrice = ParseReader<decimal>(dataReader["unit_price_tax_incl"].ToString());
+                                    orderItem.LineDiscount = ParseReader<decimal>(dataReader["product_quantity_discount"].ToString());
+                                    orderItem.LineCost = ParseReader<decimal>(dataReader["linecost"].ToString());
+                                    orderItem.SerializedObject = dataReader["SerializedObject"].ToString();
                                     // This method leaves OrderID unset; the merged order ids are
                                     // only in OrdersId.
-                                    order.OrdersId = dataReader["OrdersId"].ToString();
-                                    orderItems.Add(order);
+                                    orderItem.OrdersId = dataReader["OrdersId"].ToString();
+                                    orderItems.Add(orderItem);
                                 }
                             }
                         }
@@ -221,7 +221,7 @@ OI.product_reference;";
             try
             {
                 List<IOrderItem> orderItems = new List<IOrderItem>();              
-                IOrderItem order = orderDetail.CreateNew();
+                IOrderItem orderItem = orderDetail.CreateNew();
                 DBConnect connect = new DBConnect();
                 var where = " \r\nwhere OI.product_id =" + ProductID + "  and OI.product_attribute_id="+ProductAttributID + "\r\n group by OI.id_order;";
 
@@ -264,42 +264,42 @@ Left join
  ps_customer as C on(O.id_customer=C.id_customer)" + where;
                 using (connect.connection)
                 {
-                    using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                    using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                     {
                         if (connect.OpenConnection())
                         {
-                            using (MySqlDataReader dataReader = query_Commands.ExecuteReader())
+                            using (MySqlDataReader dataReader = command.ExecuteReader())
                             {
                                 while (dataReader.Read())
                                 {
-                                      order = orderDetail.CreateNew();
+                                      orderItem = orderDetail.CreateNew();
                                     // OrderID is parsed from the group_concat list, which the
                                     // grouping by order leaves with one distinct id.
-                                    order.OrderID = ParseReader<long>(dataReader["OrdersId"].ToString());
-                                    order.id = ParseReader<long>(dataReader["id_order_detail"].ToString());
-                                    order.ProductID = ParseReader<long>(dataReader["product_id"].ToString());
-                                    order.CombinationID = ParseReader<long>(dataReader["product_attribute_id"].ToString());
-                                    order.Description = dataReader["product_name"].ToString();
-                                    order.EanCode = dataReader["product_ean13"].ToString();
-                                    order.AdditionalEAN = dataReader["AdditionalEAN"].ToString();
-                                    order.Reference = dataReader["product_reference"].ToString();
-                                    order.Quantity = (decimal)ParseReader<int>(dataReader["product_quantity"].ToString());
-                                    order.TotalPaid = ParseReader<decimal>(dataReader["total_price_tax_incl"].ToString());
-                                    order.TotalPaid_NoTAX = ParseReader<decimal>(dataReader["total_price_tax_excl"].ToString());
-                                    order.UnitPrice = ParseReader<decimal>(dataReader["unit_price_tax_incl"].ToString());
-                                    order.LineDiscount = ParseReader<decimal>(dataReader["product_quantity_discount"].ToString());
-                                    order.LineCost = ParseReader<decimal>(dataReader["linecost"].ToString());
-                                    order.SerializedObject = dataReader["SerializedObject"].ToString();
-                                    order.OrdersId = dataReader["OrdersId"].ToString();
-                                    order.ContactEmail = dataReader["customeremail"].ToString();
-                                    order.ContactID = ParseReader<long>(dataReader["id_customer"].ToString());
-                                    order.ContactName = dataReader["FullName"].ToString();
+                                    orderItem.OrderID = ParseReader<long>(dataReader["OrdersId"].ToString());
+                                    orderItem.id = ParseReader<long>(dataReader["id_order_detail"].ToString());
+                                    orderItem.ProductID = ParseReader<long>(dataReader["product_id"].ToString());
+                                    orderItem.CombinationID = ParseReader<long>(dataReader["product_attribute_id"].ToString());
+                                    orderItem.Description = dataReader["product_name"].ToString();
+                                    orderItem.EanCode = dataReader["product_ean13"].ToString();
+                                    orderItem.AdditionalEAN = dataReader["AdditionalEAN"].ToString();
+                                    orderItem.Reference = dataReader["product_reference"].ToString();
+                                    orderItem.Quantity = ParseReader<int>(dataReader["product_quantity"].ToString());
+                                    orderItem.TotalPaid = ParseReader<decimal>(dataReader["total_price_tax_incl"].ToString());
+                                    orderItem.TotalPaid_NoTAX = ParseReader<decimal>(dataReader["total_price_tax_excl"].ToString());
+                                    orderItem.UnitPrice = ParseReader<decimal>(dataReader["unit_price_tax_incl"].ToString());
+                                    orderItem.LineDiscount = ParseReader<decimal>(dataReader["product_quantity_discount"].ToString());
+                                    orderItem.LineCost = ParseReader<decimal>(dataReader["linecost"].ToString());
+                                    orderItem.SerializedObject = dataReader["SerializedObject"].ToString();
+                                    orderItem.OrdersId = dataReader["OrdersId"].ToString();
+                                    orderItem.ContactEmail = dataReader["customeremail"].ToString();
+                                    orderItem.ContactID = ParseReader<long>(dataReader["id_customer"].ToString());
+                                    orderItem.ContactName = dataReader["FullName"].ToString();
                                     // invoice_date comes from the order and may be empty when no
                                     // invoice exists yet; its result depends on how ParseReader
                                     // handles that text.
-                                    order.OrderDate= ParseReader<DateTime>(dataReader["invoice_date"].ToString());
+                                    orderItem.OrderDate= ParseReader<DateTime>(dataReader["invoice_date"].ToString());
 
-                                    orderItems.Add(order);
+                                    orderItems.Add(orderItem);
                                 }
                             }
                         }
