@@ -31,7 +31,7 @@ inner join ps_employee_shop e on(e.id_shop=S.id_shop)
 group by S.id_shop 
 ;";
             List<IStore> stores = new List<IStore>();
-            IStore p = store.CreateNew();
+            IStore shop = store.CreateNew();
             DBConnect db = new DBConnect();
             using (db.connection)
             {
@@ -44,35 +44,35 @@ group by S.id_shop
 
                             while (dataReader.Read())
                             {
-                                p = store.CreateNew();
-                                p.Id = ParseReader<long>(dataReader["id_shop"].ToString());
-                                p.Name = dataReader["name"].ToString();
-                                p.Url = dataReader["domain"].ToString();
+                                shop = store.CreateNew();
+                                shop.Id = ParseReader<long>(dataReader["id_shop"].ToString());
+                                shop.Name = dataReader["name"].ToString();
+                                shop.Url = dataReader["domain"].ToString();
                                 // Builds id to name, e.g. "1-English,2-Dansk" gives
                                 // {1:"English",2:"Dansk"}. A shop without languages yields an
                                 // empty string and so an empty dictionary.
-                                p.Languages = dataReader["Langauages"].ToString().Split(char.Parse(","), StringSplitOptions.RemoveEmptyEntries).ToList().ToDictionary(s => int.Parse(s.Split(char.Parse("-")).First()), s => s.Split(char.Parse("-")).Last());
-                                p.IdEmployee =
-                                    dataReader["id_employees"].ToString().Split(char.Parse(","))
+                                shop.Languages = dataReader["Langauages"].ToString().Split(',', StringSplitOptions.RemoveEmptyEntries).ToList().ToDictionary(s => int.Parse(s.Split('-').First()), s => s.Split('-').Last());
+                                shop.IdEmployee =
+                                    dataReader["id_employees"].ToString().Split(',')
                                         .Select(x => long.Parse(x)).ToList();
-                                stores.Add(p);
+                                stores.Add(shop);
                             }
                         }
                     }
                 }
                 }
             // Entry with id 0 is placed first; other loaders treat id 0 as every shop.
-            p = store.CreateNew();
-            p.Id = 0;
-            p.Name = "All Shops";
-            p.Url = "";
-            p.Languages = new Dictionary<int, string>();
+            shop = store.CreateNew();
+            shop.Id = 0;
+            shop.Name = "All Shops";
+            shop.Url = "";
+            shop.Languages = new Dictionary<int, string>();
             // Merges all shops' languages, keeping the first name seen for each id.
-            foreach (var ii in stores)
-                foreach (var iin in ii.Languages)
-                    if (!p.Languages.ContainsKey(iin.Key))
-                        p.Languages.Add(iin.Key, iin.Value);
-            stores.Insert(0, p);
+            foreach (var listedShop in stores)
+                foreach (var language in listedShop.Languages)
+                    if (!shop.Languages.ContainsKey(language.Key))
+                        shop.Languages.Add(language.Key, language.Value);
+            stores.Insert(0, shop);
             return stores;
         }
             catch (Exception e)
