@@ -29,8 +29,8 @@ group by P.id_product";
             DBConnect con = new DBConnect();
             // Store id 0 stands for all stores, so the ids of every store are joined, for example
             // "1,2,3".
-            string allStore = SharedVariables.SelectedStore.Id == 0 ? string.Join(",", SharedVariables.allStores.Select(s => s.Id)) : SharedVariables.SelectedStore.Id.ToString();
-            string query = string.Format(ProductTagQuery, allStore, SharedVariables.SelectedStoreLanguageId, "where P.id_product=" + idProduct);
+            string storeIds = SharedVariables.SelectedStore.Id == 0 ? string.Join(",", SharedVariables.allStores.Select(s => s.Id)) : SharedVariables.SelectedStore.Id.ToString();
+            string query = string.Format(ProductTagQuery, storeIds, SharedVariables.SelectedStoreLanguageId, "where P.id_product=" + idProduct);
 
             using (con.connection)
             {
@@ -61,8 +61,8 @@ group by P.id_product";
             List<IProductTags> returnProductTags = new List<IProductTags>();
             DBConnect con = new DBConnect();
 
-            string allStore = SharedVariables.SelectedStore.Id == 0 ? string.Join(",", SharedVariables.allStores.Select(s => s.Id)) : SharedVariables.SelectedStore.Id.ToString();
-            string query = string.Format(ProductTagQuery, allStore, SharedVariables.SelectedStoreLanguageId, "");
+            string storeIds = SharedVariables.SelectedStore.Id == 0 ? string.Join(",", SharedVariables.allStores.Select(s => s.Id)) : SharedVariables.SelectedStore.Id.ToString();
+            string query = string.Format(ProductTagQuery, storeIds, SharedVariables.SelectedStoreLanguageId, "");
 
             using (con.connection)
             {
@@ -98,25 +98,25 @@ group by P.id_product";
             });
 
             // Product 5 with tags 3 and 7 in language 1 gives "(5,3,1),(5,7,1)".
-            string personProductTag = string.Join(",", _productTags.TagsList.Select(t => string.Format("({0},{1},{2})", _productTags.IdProduct, t.Id, t.IdLang)));
-            string personTags = string.Join(",", _productTags.TagsList.Select(t => string.Format("{0}", t.Id)));
+            string productTagValues = string.Join(",", _productTags.TagsList.Select(t => string.Format("({0},{1},{2})", _productTags.IdProduct, t.Id, t.IdLang)));
+            string tagIds = string.Join(",", _productTags.TagsList.Select(t => string.Format("{0}", t.Id)));
             string Query = string.Empty;
 
-            if (!string.IsNullOrEmpty(personProductTag))
+            if (!string.IsNullOrEmpty(productTagValues))
             {
-                Query += @"INSERT INTO `ps_product_tag` (`id_product`,`id_tag`,`id_lang`) VALUES " + personProductTag + " ON DUPLICATE KEY UPDATE id_lang=VALUES(id_lang);";
+                Query += @"INSERT INTO `ps_product_tag` (`id_product`,`id_tag`,`id_lang`) VALUES " + productTagValues + " ON DUPLICATE KEY UPDATE id_lang=VALUES(id_lang);";
             }
 
             // An empty tag list becomes "0" so that NOT IN stays valid SQL. The DELETE then
             // removes every tag of the product in this language.
-            if (string.IsNullOrEmpty(personTags))
+            if (string.IsNullOrEmpty(tagIds))
             {
-                personTags = "0";
+                tagIds = "0";
             }
 
             // This runs after the insert in the same batch. It removes only links for the current
             // language that are no longer in the list.
-            Query += $"DELETE FROM `ps_product_tag` WHERE id_tag not in ({personTags}) and id_product= {_productTags.IdProduct} and id_lang = {SharedVariables.SelectedStoreLanguageId};";
+            Query += $"DELETE FROM `ps_product_tag` WHERE id_tag not in ({tagIds}) and id_product= {_productTags.IdProduct} and id_lang = {SharedVariables.SelectedStoreLanguageId};";
 
             using (con.connection)
             {
