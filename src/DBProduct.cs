@@ -110,15 +110,14 @@ namespace SyleLin
         {
             // Treats an attribute id of 0 the same as null, so a call for the base product matches
             // rows where PA.id_product_attribute is null.
-            long? vid_product_attribute =
+            long? attributeId =
                 (id_product_attribute != 0) ? id_product_attribute : null;
 
-            DataTable dataTable = new DataTable();
             IProduct _Product = product.CreateNew();
             DBConnect dataBaseConnection = new DBConnect();
             // A selected store id of 0 means all stores. Example: with store ids 1, 2 and 3 the
             // shop filter becomes "in(1,2,3)".
-            var query = string.Format(ProductQuery, SharedVariables.SelectedStoreLanguageId, string.Format(@"where P.id_product={0} AND PA.id_product_attribute {1} ", id, vid_product_attribute != null ? "=" + vid_product_attribute : "is null"), SharedVariables.SelectedStore.Id != 0 ? SharedVariables.SelectedStore.Id.ToString() : string.Join(",", SharedVariables.allStores.Select(s => s.Id)));
+            var query = string.Format(ProductQuery, SharedVariables.SelectedStoreLanguageId, string.Format(@"where P.id_product={0} AND PA.id_product_attribute {1} ", id, attributeId != null ? "=" + attributeId : "is null"), SharedVariables.SelectedStore.Id != 0 ? SharedVariables.SelectedStore.Id.ToString() : string.Join(",", SharedVariables.allStores.Select(s => s.Id)));
             using (var connection = dataBaseConnection.connection)
                 using (var cmd = new MySqlCommand(query, dataBaseConnection.connection))
                 {
@@ -263,7 +262,7 @@ WHERE
         {
             DBConnect dataBaseConnection = new DBConnect();
             // Store id 0 widens the update to every store's ps_product_shop row.
-            string tempstore = (SharedVariables.SelectedStore.Id != 0) ? SharedVariables.SelectedStore.Id.ToString() : string.Join(",", SharedVariables.allStores.Select(s => s.Id));
+            string storeIds = (SharedVariables.SelectedStore.Id != 0) ? SharedVariables.SelectedStore.Id.ToString() : string.Join(",", SharedVariables.allStores.Select(s => s.Id));
             // Updates base products only, and stock is taken from the attribute-0 row. Physical
             // quantity is set to the new available quantity plus the reserved quantity. Example:
             // quantity 5 with 2 reserved stores 7.
@@ -311,7 +310,7 @@ P.AdditionalEAN = ?AdditionalEAN
     where 
     P.id_product= ?id_product
 
-    ;", tempstore, SharedVariables.SelectedStoreLanguageId);
+    ;", storeIds, SharedVariables.SelectedStoreLanguageId);
 
             using (var connection = dataBaseConnection.connection)
             {
@@ -415,7 +414,7 @@ PA.AdditionalEAN = ?AdditionalEAN
     
     where 
     P.id_product= ?id_product and PA.id_product_attribute=?id_product_attribute 
-    ;", tempstore, SharedVariables.SelectedStoreLanguageId);
+    ;", storeIds, SharedVariables.SelectedStoreLanguageId);
 
 
             // The using blocks dispose the same connection object as the first pass. The second
