@@ -31,11 +31,11 @@ FROM
  ; ", supplierId);
             using (connect.connection)
             {
-                using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                 {
                     if (connect.OpenConnection())
                     {
-                        using (MySqlDataReader dataReader = query_Commands.ExecuteReader())
+                        using (MySqlDataReader dataReader = command.ExecuteReader())
                         {
                             while (dataReader.Read())
                             {
@@ -78,12 +78,12 @@ FROM
  ; ", supplierId);
             using (connect.connection)
             {
-                using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                 {
-                    query_Commands.Parameters.AddWithValue("@OrderRef", OrderRef ?? string.Empty);
+                    command.Parameters.AddWithValue("@OrderRef", OrderRef ?? string.Empty);
                     if (connect.OpenConnection())
                     {
-                        using (MySqlDataReader dataReader = query_Commands.ExecuteReader())
+                        using (MySqlDataReader dataReader = command.ExecuteReader())
                         {
                             while (dataReader.Read())
                             {
@@ -109,17 +109,17 @@ FROM
 
             DBConnect connect = new DBConnect();
 
-            var query = string.Format(@"SELECT Po.*
+            var query = @"SELECT Po.*
 FROM
  DCMS_purchase_order as Po
- where status=0 ; ");
+ where status=0 ; ";
             using (connect.connection)
             {
-                using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                 {
                     if (connect.OpenConnection())
                     {
-                        using (MySqlDataReader dataReader = query_Commands.ExecuteReader())
+                        using (MySqlDataReader dataReader = command.ExecuteReader())
                         {
                             while (dataReader.Read())
                             {
@@ -182,13 +182,13 @@ purchaseOrder.tax.ToString(CultureInfo.CreateSpecificCulture("en-us")), purchase
 );
             using (connect.connection)
             {
-                using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                 {
-                    query_Commands.Parameters.AddWithValue("@purchase_order_number", purchaseOrder.OrderId ?? string.Empty);
+                    command.Parameters.AddWithValue("@purchase_order_number", purchaseOrder.OrderId ?? string.Empty);
                     if (connect.OpenConnection())
 
                     {
-                        int.TryParse(query_Commands.ExecuteScalar().ToString(), out InsertedId);
+                        int.TryParse(command.ExecuteScalar().ToString(), out InsertedId);
                     }
                 }
             }
@@ -214,13 +214,13 @@ WHERE `id` = {0};
 ",purchaseOrder.Id, (int)purchaseOrder.status, purchaseOrder.RecievedDate.HasValue? purchaseOrder.RecievedDate.Value.ToString("yyyy-MM-dd"): DateTime.Now.ToString("yyyy-MM-dd"));
             using (connect.connection)
             {
-                using (MySqlCommand query_Commands = new MySqlCommand(query, connect.connection))
+                using (MySqlCommand command = new MySqlCommand(query, connect.connection))
                 {
-                    query_Commands.Parameters.AddWithValue("@invoice_no", purchaseOrder.InvoiceNo ?? string.Empty);
+                    command.Parameters.AddWithValue("@invoice_no", purchaseOrder.InvoiceNo ?? string.Empty);
                     if (connect.OpenConnection())
 
                     {
-                        query_Commands.ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                     }
                 }
             }
