@@ -185,11 +185,11 @@ namespace SyleLin
         {
             DBConnect dB = new DBConnect();
             int insertedId = 0;
-            List<string> Recived = purchaseOrder_Details.Select(pod => {
+            List<string> received = purchaseOrder_Details.Select(pod => {
                 return $"({pod.Id},{pod.StockQuantity},{pod.CostPrice.ToString(CultureInfo.CreateSpecificCulture("en-us"))},{pod.QuantityRecieved})";
             }).ToList();
-            string ToAlter = string.Join(",",Recived);
-            string query = $"INSERT INTO `DCMS_purchase_order_details`\r\n(`id`,\r\n`quantity_in_stock`,\r\n`product_price`,\r\n`quantity_recieved`)\r\nVALUES\r\n{ToAlter}\r\nON DUPLICATE KEY UPDATE quantity_in_stock=VALUES(quantity_in_stock),product_price=VALUES(product_price),quantity_recieved=VALUES(quantity_recieved);\r\n\r\n";
+            string values = string.Join(",",received);
+            string query = $"INSERT INTO `DCMS_purchase_order_details`\r\n(`id`,\r\n`quantity_in_stock`,\r\n`product_price`,\r\n`quantity_recieved`)\r\nVALUES\r\n{values}\r\nON DUPLICATE KEY UPDATE quantity_in_stock=VALUES(quantity_in_stock),product_price=VALUES(product_price),quantity_recieved=VALUES(quantity_recieved);\r\n\r\n";
           
             using (dB.connection)
             using (MySqlCommand cmd = new MySqlCommand(query, dB.connection))
