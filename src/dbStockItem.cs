@@ -161,7 +161,7 @@ left join ps_stock_available SA on(SA.id_product=PS.id_product and SA.id_product
             }
             catch (Exception e)
             {
-                DLog.Logger.ICreateLog(DLogEventLevel.Error, string.Format("Error in loading specific Stock items"), null, null, e);
+                DLog.Logger.ICreateLog(DLogEventLevel.Error, "Error in loading specific Stock items", null, null, e);
                 return new List<IStockItem>();
             }
         }
@@ -222,7 +222,7 @@ OR ?Ean = CASE WHEN PA.id_product_attribute <> '' THEN PA.AdditionalEAN ELSE P.A
             }
             catch (Exception e)
             {
-                DLog.Logger.ICreateLog(DLogEventLevel.Error, string.Format("Error in loading specific Stock items By EAN"), null, null, e);
+                DLog.Logger.ICreateLog(DLogEventLevel.Error, "Error in loading specific Stock items By EAN", null, null, e);
                 return new List<IStockItem>();
             }
         }
@@ -281,18 +281,18 @@ where id_stock_available = ?ID;";
                 {
                     // Items with a combination store their details on the combination row instead,
                     // so only the target column changes.
-                    using (MySqlCommand cmdWhtAttribute = new MySqlCommand(query.Replace("P.SerializedObject", "PA.SerializedObject"), db.connection))
+                    using (MySqlCommand cmdWithAttribute = new MySqlCommand(query.Replace("P.SerializedObject", "PA.SerializedObject"), db.connection))
                     {
                         if (db.OpenConnection())
                         {
                             foreach (IStockItem i in stockItems.Where(i => i.ProductAttributeId != 0))
                             {
-                                cmdWhtAttribute.Parameters.Clear();
-                                cmdWhtAttribute.Parameters.AddWithValue("?ID", i.id);
-                                cmdWhtAttribute.Parameters.AddWithValue("?Quantity", i.FinalQuantity);
-                                cmdWhtAttribute.Parameters.AddWithValue("?PQuantity", i.PhysicalQuantity);
-                                cmdWhtAttribute.Parameters.AddWithValue("?SerializedObject", i.SerializedObject);
-                                cmdWhtAttribute.ExecuteNonQuery();
+                                cmdWithAttribute.Parameters.Clear();
+                                cmdWithAttribute.Parameters.AddWithValue("?ID", i.id);
+                                cmdWithAttribute.Parameters.AddWithValue("?Quantity", i.FinalQuantity);
+                                cmdWithAttribute.Parameters.AddWithValue("?PQuantity", i.PhysicalQuantity);
+                                cmdWithAttribute.Parameters.AddWithValue("?SerializedObject", i.SerializedObject);
+                                cmdWithAttribute.ExecuteNonQuery();
                             }
                         }
                         else
@@ -302,7 +302,7 @@ where id_stock_available = ?ID;";
             }
             catch (Exception e)
             {
-                DLog.Logger.ICreateLog(DLogEventLevel.Error, string.Format("Error in Persist Stock Items"), null, null, e);
+                DLog.Logger.ICreateLog(DLogEventLevel.Error, "Error in Persist Stock Items", null, null, e);
                 return false;
             }
             return true;
