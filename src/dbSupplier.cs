@@ -22,7 +22,7 @@ namespace SyleLin
             List<ISupplier> suppliers = new List<ISupplier>();
             ISupplier _supplier;
             DBConnect dB = new DBConnect();
-            string query = string.Format("SELECT * FROM ps_supplier; ");
+            string query = "SELECT * FROM ps_supplier; ";
             using (dB.connection)
             using (MySqlCommand cmd = new MySqlCommand(query, dB.connection))
             {
