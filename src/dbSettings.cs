@@ -58,7 +58,7 @@ namespace SyleLin
             string query = "SELECT * FROM DCMS_Settings where SettingsName='Emails';";
             // "[]" is the fallback when the row is missing or its value is empty, so callers
             // always get parseable JSON text.
-            string jsonSettigs = "[]";
+            string jsonSettings = "[]";
             using (dB.connection)
             using (MySqlCommand cmd = new MySqlCommand(query, dB.connection))
             {
@@ -72,14 +72,14 @@ namespace SyleLin
                         {
                             if (!string.IsNullOrEmpty(reader["Value"].ToString()))
                             {
-                                jsonSettigs = reader["Value"].ToString();
+                                jsonSettings = reader["Value"].ToString();
                             }
                         }
 
                     }
                 }
             }
-            return jsonSettigs;
+            return jsonSettings;
         }
         /// <summary>
         /// This only updates the existing row. If there is no Emails row, nothing is written and no
@@ -108,7 +108,7 @@ namespace SyleLin
             DBConnect dB = new DBConnect();
             string query = "SELECT * FROM DCMS_Settings where SettingsName='Pakkings';";
             // "{}" is the fallback when the row is missing or empty.
-            string jsonSettigs = "{}";
+            string jsonSettings = "{}";
             using (dB.connection)
             using (MySqlCommand cmd = new MySqlCommand(query, dB.connection))
             {
@@ -121,14 +121,14 @@ namespace SyleLin
                         {
                             if (!string.IsNullOrEmpty(reader["Value"].ToString()))
                             {
-                                jsonSettigs = reader["Value"].ToString();
+                                jsonSettings = reader["Value"].ToString();
                             }
                         }
 
                     }
                 }
             }
-            return jsonSettigs;
+            return jsonSettings;
         }
         /// <summary>
         /// Works like InsertEmailsSettings but for the Pakkings row. It always returns null.
