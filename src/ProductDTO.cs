@@ -75,7 +75,7 @@ namespace SyleLin
             get { return string.Join(",", categories); }
             // Setting a null string throws; any entry that is not a whole number makes
             // Convert.ToInt64 throw.
-            set { categories = value.Split(char.Parse(",")).Select(s => Convert.ToInt64(s.ToString())).ToList(); }
+            set { categories = value.Split(',').Select(s => Convert.ToInt64(s)).ToList(); }
         }
         public List<long> categories { get; set; }
         public Dictionary<int, string> Links { get; set; }
@@ -119,9 +119,9 @@ namespace SyleLin
                 {
                     // Anonymous template gives DeserializeAnonymousType the field types; fields
                     // missing in the JSON come out null or 0, not these defaults.
-                    var defaultvalue = new
+                    var template = new
                     { Stock_location = "", Stock_location_Alternative = "", On_the_Way = 0, Comment = "", SupplierLink = "", Links = new Dictionary<int, string>() };
-                    var Serializer_Object = JsonConvert.DeserializeAnonymousType(value, defaultvalue);
+                    var Serializer_Object = JsonConvert.DeserializeAnonymousType(value, template);
                     Stock_location = Serializer_Object.Stock_location;
                     Stock_location_Alternative = Serializer_Object.Stock_location_Alternative;
                     On_the_Way = Serializer_Object.On_the_Way;
